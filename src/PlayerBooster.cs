@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "Booster", menuName = "Weapon/Booster")]
+public class PlayerBooster : ScriptableObject
+{
+    public List<Booster> boosters;
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class RedRotationEnergy : MonoBehaviour, IArmor
+{
+    public Armor shieldName;
+
+    public void Broken(Vector2 dir)
+    {
+       
+    }
+
+    public Armor GetName()
+    {
+        return shieldName;
+    }
+
+    public void TakeDamage(Vector2 dir)
+    {
+    }
+}
