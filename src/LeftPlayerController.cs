@@ -3,7 +3,9 @@ using UnityEngine;
 public enum PlayerMode
 {
     CanMove,
-    NotMove
+    NotMove,
+    Left,
+    Right
 }
 
 public class LeftPlayerController : MonoBehaviour

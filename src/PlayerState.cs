@@ -229,6 +229,12 @@ public class PlayerState : MonoBehaviour
     #region Video
     public void SetVideo(int value)
     {
+        PlayerPrefs.SetInt(VIDEO_WATCH_COUNT, value);
+    }
+
+    public int GetVideo()
+    {
+        return PlayerPrefs.GetInt(VIDEO_WATCH_COUNT);
     }
 
     public void SetHeadShot(int value)
@@ -248,6 +254,7 @@ public class PlayerState : MonoBehaviour
 
     public void AddVideo(int value)
     {
+        SetVideo(GetVideo() + value);
     }
 
     public int GetHeadShot()

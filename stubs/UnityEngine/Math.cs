@@ -1,0 +1,427 @@
+// Stand-in for UnityEngine's math types (Vector2, Vector3, Quaternion, Mathf, Random): plain re-implementations of the members the game's scripts call.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Vector2
+    {
+        public float x;
+        public float y;
+
+        public Vector2(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public static Vector2 zero => new Vector2(0f, 0f);
+        public static Vector2 one => new Vector2(1f, 1f);
+        public static Vector2 up => new Vector2(0f, 1f);
+        public static Vector2 down => new Vector2(0f, -1f);
+        public static Vector2 right => new Vector2(1f, 0f);
+        public static Vector2 left => new Vector2(-1f, 0f);
+
+        public float sqrMagnitude => x * x + y * y;
+        public float magnitude => (float)Math.Sqrt(x * x + y * y);
+
+        public Vector2 normalized
+        {
+            get
+            {
+                float m = magnitude;
+                return m < 1e-5f ? zero : new Vector2(x / m, y / m);
+            }
+        }
+
+        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
+        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
+        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
+        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
+
+        // Approximate equality: squared length of the difference below 1e-10.
+        public static bool operator ==(Vector2 a, Vector2 b)
+        {
+            float dx = a.x - b.x;
+            float dy = a.y - b.y;
+            return dx * dx + dy * dy < 1e-10f;
+        }
+
+        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+
+        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
+        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+
+        public override bool Equals(object other) => other is Vector2 v && Equals(v);
+        public bool Equals(Vector2 other) => x.Equals(other.x) && y.Equals(other.y);
+        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
+
+        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
+        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
+
+        // Unsigned angle in degrees, 0..180.
+        public static float Angle(Vector2 from, Vector2 to)
+        {
+            double ma = Math.Sqrt((double)from.x * from.x + (double)from.y * from.y);
+            double mb = Math.Sqrt((double)to.x * to.x + (double)to.y * to.y);
+            if (ma < 1e-15 || mb < 1e-15)
+            {
+                return 0f;
+            }
+            double d = ((double)from.x * to.x + (double)from.y * to.y) / (ma * mb);
+            d = Math.Max(-1.0, Math.Min(1.0, d));
+            return (float)(Math.Acos(d) * 180.0 / Math.PI);
+        }
+
+        // Angle() with the sign of the 2D cross product (zero cross counts as positive).
+        public static float SignedAngle(Vector2 from, Vector2 to)
+        {
+            float cross = from.x * to.y - from.y * to.x;
+            return cross < 0f ? -Angle(from, to) : Angle(from, to);
+        }
+
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
+        }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
+        }
+    }
+
+    public struct Vector3
+    {
+        public float x;
+        public float y;
+        public float z;
+
+        public Vector3(float x, float y, float z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+
+        public Vector3(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+            z = 0f;
+        }
+
+        public static Vector3 zero => new Vector3(0f, 0f, 0f);
+        public static Vector3 one => new Vector3(1f, 1f, 1f);
+        public static Vector3 up => new Vector3(0f, 1f, 0f);
+        public static Vector3 down => new Vector3(0f, -1f, 0f);
+        public static Vector3 right => new Vector3(1f, 0f, 0f);
+        public static Vector3 left => new Vector3(-1f, 0f, 0f);
+        public static Vector3 forward => new Vector3(0f, 0f, 1f);
+        public static Vector3 back => new Vector3(0f, 0f, -1f);
+
+        public float sqrMagnitude => x * x + y * y + z * z;
+        public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+
+        public Vector3 normalized
+        {
+            get
+            {
+                float m = magnitude;
+                return m < 1e-5f ? zero : new Vector3(x / m, y / m, z / m);
+            }
+        }
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+        public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+
+        // Approximate equality: squared length of the difference below 1e-10.
+        public static bool operator ==(Vector3 a, Vector3 b)
+        {
+            float dx = a.x - b.x;
+            float dy = a.y - b.y;
+            float dz = a.z - b.z;
+            return dx * dx + dy * dy + dz * dz < 1e-10f;
+        }
+
+        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+
+        public override bool Equals(object other) => other is Vector3 v && Equals(v);
+        public bool Equals(Vector3 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
+        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+
+        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+
+        public static Vector3 Cross(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+        }
+
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+        }
+
+        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
+        }
+    }
+
+    public struct Quaternion
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Quaternion(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+
+        public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
+
+        // Degrees; rotation applies Z first, then X, then Y (q = qY * qX * qZ).
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            Quaternion qx = AxisRotation(x, 0);
+            Quaternion qy = AxisRotation(y, 1);
+            Quaternion qz = AxisRotation(z, 2);
+            return qy * qx * qz;
+        }
+
+        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
+
+        private static Quaternion AxisRotation(float degrees, int axis)
+        {
+            // Reduce first (exact in float) so large angles keep full precision.
+            double half = (degrees % 360f) * Math.PI / 360.0;
+            float s = (float)Math.Sin(half);
+            float c = (float)Math.Cos(half);
+            switch (axis)
+            {
+                case 0: return new Quaternion(s, 0f, 0f, c);
+                case 1: return new Quaternion(0f, s, 0f, c);
+                default: return new Quaternion(0f, 0f, s, c);
+            }
+        }
+
+        // Euler angles (degrees, each in [0,360)) matching Euler(); pure Z rotations are handled exactly.
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                if (x == 0f && y == 0f)
+                {
+                    double zAngle = 2.0 * Math.Atan2(z, w) * 180.0 / Math.PI;
+                    // Undo float round-off of the stored quaternion: snap to a 0.001 degree grid when within 2e-5.
+                    double snapped = Math.Round(zAngle, 3);
+                    if (Math.Abs(zAngle - snapped) < 2e-5)
+                    {
+                        zAngle = snapped;
+                    }
+                    return new Vector3(0f, 0f, NormalizeAngle((float)zAngle));
+                }
+                double qx = x, qy = y, qz = z, qw = w;
+                double n = qx * qx + qy * qy + qz * qz + qw * qw;
+                double s = n > 0.0 ? 2.0 / n : 0.0;
+                double m12 = s * (qy * qz - qw * qx);
+                double m02 = s * (qx * qz + qw * qy);
+                double m22 = 1.0 - s * (qx * qx + qy * qy);
+                double m10 = s * (qx * qy + qw * qz);
+                double m11 = 1.0 - s * (qx * qx + qz * qz);
+                double m00 = 1.0 - s * (qy * qy + qz * qz);
+                double m20 = s * (qx * qz - qw * qy);
+                double ax, ay, az;
+                if (Math.Abs(m12) < 0.9999999)
+                {
+                    ax = Math.Asin(-m12);
+                    ay = Math.Atan2(m02, m22);
+                    az = Math.Atan2(m10, m11);
+                }
+                else
+                {
+                    // Gimbal lock: fold the whole yaw into Y and set Z to zero.
+                    ax = m12 < 0.0 ? Math.PI / 2.0 : -Math.PI / 2.0;
+                    ay = Math.Atan2(-m20, m00);
+                    az = 0.0;
+                }
+                const double r2d = 180.0 / Math.PI;
+                return new Vector3(NormalizeAngle((float)(ax * r2d)), NormalizeAngle((float)(ay * r2d)), NormalizeAngle((float)(az * r2d)));
+            }
+        }
+
+        private static float NormalizeAngle(float a)
+        {
+            a %= 360f;
+            if (a < 0f)
+            {
+                a += 360f;
+            }
+            return a >= 360f ? 0f : a;
+        }
+
+        // Clamped component-wise lerp along the shorter way, then normalised.
+        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            if (Dot(a, b) < 0f)
+            {
+                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+            }
+            Quaternion r = new Quaternion(
+                a.x + (b.x - a.x) * t,
+                a.y + (b.y - a.y) * t,
+                a.z + (b.z - a.z) * t,
+                a.w + (b.w - a.w) * t);
+            float m = (float)Math.Sqrt(Dot(r, r));
+            if (m < 1e-15f)
+            {
+                return identity;
+            }
+            return new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m);
+        }
+
+        private static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+
+        public static float Angle(Quaternion a, Quaternion b)
+        {
+            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
+            return d >= 1f ? 0f : (float)(2.0 * Math.Acos(d) * 180.0 / Math.PI);
+        }
+
+        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        {
+            Vector3 n = axis.normalized;
+            if (n.sqrMagnitude == 0f)
+            {
+                return identity;
+            }
+            double half = angle * Math.PI / 360.0;
+            float s = (float)Math.Sin(half);
+            return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
+        }
+
+        // Hamilton product: (a * b) rotates by b first, then by a.
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            return new Quaternion(
+                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+                a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+                a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        }
+
+        public static Vector3 operator *(Quaternion q, Vector3 v)
+        {
+            // v' = v + w*t + u x t, with u = (x,y,z) and t = 2 (u x v).
+            Vector3 u = new Vector3(q.x, q.y, q.z);
+            Vector3 t = 2f * Vector3.Cross(u, v);
+            return v + q.w * t + Vector3.Cross(u, t);
+        }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
+        }
+    }
+
+    public static class Mathf
+    {
+        public const float PI = 3.14159265358979f;
+        public const float Deg2Rad = PI / 180f;
+        public const float Rad2Deg = 180f / PI;
+        public const float Infinity = float.PositiveInfinity;
+        public const float Epsilon = float.Epsilon;
+
+        public static float Sin(float f) => (float)Math.Sin(f);
+        public static float Cos(float f) => (float)Math.Cos(f);
+        public static float Tan(float f) => (float)Math.Tan(f);
+        public static float Asin(float f) => (float)Math.Asin(f);
+        public static float Acos(float f) => (float)Math.Acos(f);
+        public static float Atan(float f) => (float)Math.Atan(f);
+        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+        public static float Sqrt(float f) => (float)Math.Sqrt(f);
+        public static float Abs(float f) => Math.Abs(f);
+        public static int Abs(int v) => Math.Abs(v);
+        public static float Min(float a, float b) => a < b ? a : b;
+        public static int Min(int a, int b) => a < b ? a : b;
+        public static float Max(float a, float b) => a > b ? a : b;
+        public static int Max(int a, int b) => a > b ? a : b;
+
+        public static float Clamp(float value, float min, float max)
+        {
+            if (value < min)
+            {
+                return min;
+            }
+            return value > max ? max : value;
+        }
+
+        public static int Clamp(int value, int min, int max)
+        {
+            if (value < min)
+            {
+                return min;
+            }
+            return value > max ? max : value;
+        }
+
+        public static float Clamp01(float value) => Clamp(value, 0f, 1f);
+        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+
+        public static bool Approximately(float a, float b)
+        {
+            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
+        }
+
+        public static float Sign(float f) => f >= 0f ? 1f : -1f;
+
+        // Rounding uses .NET's default (halves go to the even neighbour).
+        public static float Round(float f) => (float)Math.Round(f);
+        public static float Floor(float f) => (float)Math.Floor(f);
+        public static float Ceil(float f) => (float)Math.Ceiling(f);
+        public static int RoundToInt(float f) => (int)Math.Round(f);
+        public static int FloorToInt(float f) => (int)Math.Floor(f);
+        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
+    }
+
+    public static class Random
+    {
+        private static System.Random rng = new System.Random();
+
+        public static void InitState(int seed)
+        {
+            rng = new System.Random(seed);
+        }
+
+        // In [0,1).
+        public static float value => (float)rng.NextDouble();
+
+        public static float Range(float minInclusive, float maxInclusive)
+        {
+            return minInclusive + value * (maxInclusive - minInclusive);
+        }
+
+        public static int Range(int minInclusive, int maxExclusive)
+        {
+            return maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive);
+        }
+    }
+}
