@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's math types (Vector2, Vector3, Quaternion, Mathf, Random): plain re-implementations of the members the game's scripts call.
+// Stand-in for UnityEngine's math types (Vector2, Vector3, Quaternion, Mathf, Random): plain
+// re-implementations of the members the game's scripts call.
 using System;
 using System.Globalization;
 
@@ -18,11 +19,8 @@ namespace UnityEngine
         public static Vector2 zero => new Vector2(0f, 0f);
         public static Vector2 one => new Vector2(1f, 1f);
         public static Vector2 up => new Vector2(0f, 1f);
-        public static Vector2 down => new Vector2(0f, -1f);
         public static Vector2 right => new Vector2(1f, 0f);
-        public static Vector2 left => new Vector2(-1f, 0f);
 
-        public float sqrMagnitude => x * x + y * y;
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
         public Vector2 normalized
@@ -82,12 +80,6 @@ namespace UnityEngine
             return cross < 0f ? -Angle(from, to) : Angle(from, to);
         }
 
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
@@ -117,13 +109,8 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0f, 0f, 0f);
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
-        public static Vector3 down => new Vector3(0f, -1f, 0f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
-        public static Vector3 left => new Vector3(-1f, 0f, 0f);
-        public static Vector3 forward => new Vector3(0f, 0f, 1f);
-        public static Vector3 back => new Vector3(0f, 0f, -1f);
 
-        public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 
         public Vector3 normalized
@@ -157,18 +144,9 @@ namespace UnityEngine
         public bool Equals(Vector3 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
 
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-
         public static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        }
-
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -221,49 +199,10 @@ namespace UnityEngine
             }
         }
 
-        // Euler angles (degrees, each in [0,360)) matching Euler(); pure Z rotations are handled exactly.
+        // Only turns about Z are made here, so the angles are (0, 0, z) with z in [0, 360).
         public Vector3 eulerAngles
         {
-            get
-            {
-                if (x == 0f && y == 0f)
-                {
-                    double zAngle = 2.0 * Math.Atan2(z, w) * 180.0 / Math.PI;
-                    // Undo float round-off of the stored quaternion: snap to a 0.001 degree grid when within 2e-5.
-                    double snapped = Math.Round(zAngle, 3);
-                    if (Math.Abs(zAngle - snapped) < 2e-5)
-                    {
-                        zAngle = snapped;
-                    }
-                    return new Vector3(0f, 0f, NormalizeAngle((float)zAngle));
-                }
-                double qx = x, qy = y, qz = z, qw = w;
-                double n = qx * qx + qy * qy + qz * qz + qw * qw;
-                double s = n > 0.0 ? 2.0 / n : 0.0;
-                double m12 = s * (qy * qz - qw * qx);
-                double m02 = s * (qx * qz + qw * qy);
-                double m22 = 1.0 - s * (qx * qx + qy * qy);
-                double m10 = s * (qx * qy + qw * qz);
-                double m11 = 1.0 - s * (qx * qx + qz * qz);
-                double m00 = 1.0 - s * (qy * qy + qz * qz);
-                double m20 = s * (qx * qz - qw * qy);
-                double ax, ay, az;
-                if (Math.Abs(m12) < 0.9999999)
-                {
-                    ax = Math.Asin(-m12);
-                    ay = Math.Atan2(m02, m22);
-                    az = Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    // Gimbal lock: fold the whole yaw into Y and set Z to zero.
-                    ax = m12 < 0.0 ? Math.PI / 2.0 : -Math.PI / 2.0;
-                    ay = Math.Atan2(-m20, m00);
-                    az = 0.0;
-                }
-                const double r2d = 180.0 / Math.PI;
-                return new Vector3(NormalizeAngle((float)(ax * r2d)), NormalizeAngle((float)(ay * r2d)), NormalizeAngle((float)(az * r2d)));
-            }
+            get { return new Vector3(0f, 0f, NormalizeAngle((float)(2.0 * Math.Atan2(z, w) * 180.0 / Math.PI))); }
         }
 
         private static float NormalizeAngle(float a)
@@ -299,24 +238,6 @@ namespace UnityEngine
 
         private static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return d >= 1f ? 0f : (float)(2.0 * Math.Acos(d) * 180.0 / Math.PI);
-        }
-
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            Vector3 n = axis.normalized;
-            if (n.sqrMagnitude == 0f)
-            {
-                return identity;
-            }
-            double half = angle * Math.PI / 360.0;
-            float s = (float)Math.Sin(half);
-            return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
-        }
-
         // Hamilton product: (a * b) rotates by b first, then by a.
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
@@ -346,23 +267,13 @@ namespace UnityEngine
         public const float PI = 3.14159265358979f;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float Epsilon = float.Epsilon;
-
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Tan(float f) => (float)Math.Tan(f);
-        public static float Asin(float f) => (float)Math.Asin(f);
-        public static float Acos(float f) => (float)Math.Acos(f);
-        public static float Atan(float f) => (float)Math.Atan(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int v) => Math.Abs(v);
-        public static float Min(float a, float b) => a < b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
-        public static int Max(int a, int b) => a > b ? a : b;
 
         public static float Clamp(float value, float min, float max)
         {
@@ -373,33 +284,7 @@ namespace UnityEngine
             return value > max ? max : value;
         }
 
-        public static int Clamp(int value, int min, int max)
-        {
-            if (value < min)
-            {
-                return min;
-            }
-            return value > max ? max : value;
-        }
-
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
-        }
-
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
-
-        // Rounding uses .NET's default (halves go to the even neighbour).
-        public static float Round(float f) => (float)Math.Round(f);
-        public static float Floor(float f) => (float)Math.Floor(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
-        public static int RoundToInt(float f) => (int)Math.Round(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
     }
 
     public static class Random

@@ -208,13 +208,13 @@ namespace UnityEngine
             {
                 if (c is Rigidbody2D rb && rb.gameObject.activeInHierarchy && rb.bodyType != RigidbodyType2D.Static)
                 {
-                    if (rb.bodyType == RigidbodyType2D.Dynamic)
+                    // Exact for a constant gravity, so a lobbed shot lands where it was aimed.
+                    Vector2 acceleration = rb.bodyType == RigidbodyType2D.Dynamic ? gravity * rb.gravityScale : Vector2.zero;
+                    Vector2 move = rb.velocity * dt + acceleration * (dt * dt / 2f);
+                    rb.velocity += acceleration * dt;
+                    if (move.x != 0f || move.y != 0f)
                     {
-                        rb.velocity += gravity * rb.gravityScale * dt;
-                    }
-                    if (rb.velocity.x != 0f || rb.velocity.y != 0f)
-                    {
-                        rb.transform.position += (Vector3)(rb.velocity * dt);
+                        rb.transform.position += (Vector3)move;
                     }
                 }
             }
