@@ -106,7 +106,7 @@ namespace UnityEngine
             {
                 foreach (var field in type.GetFields(Fields))
                 {
-                    if (field.IsNotSerialized || field.IsInitOnly)
+                    if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly)
                     {
                         continue;
                     }

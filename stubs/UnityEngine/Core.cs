@@ -50,11 +50,6 @@ namespace UnityEngine
             return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Cloner.Instantiate(original, null, null, null);
@@ -233,18 +228,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components)
-            {
-                if (!c.destroyed && type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
@@ -328,31 +311,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (var go in World.LiveObjects())
-            {
-                if (go.tag == tag && go.activeInHierarchy)
-                {
-                    list.Add(go);
-                }
-            }
-            return list.ToArray();
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (var go in World.LiveObjects())
-            {
-                if (go.name == name && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
     }
 
     public class Component : Object
@@ -373,11 +331,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObjectField.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObjectField.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -474,11 +427,6 @@ namespace UnityEngine
             World.CancelInvoke(this, methodName);
         }
 
-        public bool IsInvoking(string methodName)
-        {
-            return World.IsInvoking(this, methodName);
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return World.StartCoroutine(this, routine);
@@ -492,11 +440,6 @@ namespace UnityEngine
         public void StopAllCoroutines()
         {
             World.StopCoroutines(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -533,10 +476,6 @@ namespace UnityEngine
             get { return parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField); }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
-        public Vector3 localEulerAngles { get { return localRotationField.eulerAngles; } set { localRotationField = Quaternion.Euler(value); } }
-
         // Setting right or up turns the object about Z so that the axis points along the value.
         public Vector3 right
         {
@@ -552,23 +491,9 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
 
-        public Transform root { get { return parentField == null ? this : parentField.root; } }
-
         public Transform GetChild(int index)
         {
             return children[index];
-        }
-
-        public Transform Find(string name)
-        {
-            foreach (var child in children)
-            {
-                if (child.name == name)
-                {
-                    return child;
-                }
-            }
-            return null;
         }
 
         public IEnumerator GetEnumerator()
@@ -587,11 +512,6 @@ namespace UnityEngine
             Vector3 inParent = parentField == null ? point : parentField.InverseTransformPoint(point);
             Vector3 d = Inverse(localRotationField) * (inParent - localPositionField);
             return new Vector3(Divide(d.x, localScaleField.x), Divide(d.y, localScaleField.y), Divide(d.z, localScaleField.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
         }
 
         /// <summary>
@@ -641,18 +561,6 @@ namespace UnityEngine
                 localScaleField = parent == null ? worldScale : new Vector3(Divide(worldScale.x, parent.lossyScale.x), Divide(worldScale.y, parent.lossyScale.y), Divide(worldScale.z, parent.lossyScale.z));
             }
             World.RefreshActive(gameObject);
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (var t = this; t != null; t = t.parentField)
-            {
-                if (t == parent)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         static float Divide(float a, float b)

@@ -242,11 +242,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool HasMessage(MonoBehaviour mb, string name, int parameters)
-        {
-            return FindMethod(mb.GetType(), name, parameters) != null;
-        }
-
         /// <summary>
         /// An exception in a script is logged and the loop goes on, as in Unity.
         /// </summary>
@@ -367,11 +362,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour target, string method)
         {
             invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invokes.Exists(i => i.target == (object)target && i.method == method);
         }
 
         static void RunInvokes()

@@ -25,11 +25,6 @@ namespace UnityEngine
             LogWarning(message);
         }
 
-        public static void LogError(object message)
-        {
-            Console.WriteLine("Error: " + message);
-        }
-
         public static void LogException(Exception exception)
         {
             Console.WriteLine("Exception: " + exception);
@@ -76,18 +71,9 @@ namespace UnityEngine
             return values.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            values.Remove(key);
-        }
-
         public static void DeleteAll()
         {
             values.Clear();
-        }
-
-        public static void Save()
-        {
         }
 
         /// <summary>
@@ -184,6 +170,5 @@ namespace UnityEngine
     {
         public string fileName { get; set; }
         public string menuName { get; set; }
-        public int order { get; set; }
     }
 }

@@ -36,12 +36,6 @@ namespace UnityEngine
             set { transform.rotation = Quaternion.Euler(0, 0, value); }
         }
 
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
         /// <summary>
         /// Force × fixedDeltaTime / mass is added to the velocity of a dynamic body.
         /// </summary>
@@ -183,11 +177,6 @@ namespace UnityEngine
         {
             ignored[layer1, layer2] = ignore;
             ignored[layer2, layer1] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return ignored[layer1, layer2];
         }
 
         internal static void ResetContacts()
