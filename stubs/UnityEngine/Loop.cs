@@ -164,6 +164,43 @@ namespace UnityEngine
             Input.Reset();
         }
 
+        /// <summary>
+        /// Unity's quit: OnApplicationQuit to every script, then every object is destroyed with its
+        /// OnDisable and OnDestroy, and the scene is empty.
+        /// </summary>
+        public static void Quit()
+        {
+            foreach (var mb in Scripts())
+            {
+                if (mb.awoken)
+                {
+                    CallMessage(mb, "OnApplicationQuit");
+                }
+            }
+            foreach (var go in LiveObjects())
+            {
+                if (go.transform.parent == null)
+                {
+                    DestroyNow(go);
+                }
+            }
+            Reset();
+        }
+
+        /// <summary>
+        /// The application going to the background (true) or coming back (false).
+        /// </summary>
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (var mb in Scripts())
+            {
+                if (mb.awoken)
+                {
+                    CallMessage(mb, "OnApplicationPause", paused);
+                }
+            }
+        }
+
         static IEnumerable<MonoBehaviour> Scripts()
         {
             foreach (var c in components.ToArray())
