@@ -137,8 +137,6 @@ namespace UnityEngine
 
         public Transform transform { get { return transformField; } }
 
-        public GameObject gameObject { get { return this; } }
-
         public bool activeSelf { get { return activeSelfField; } }
 
         public bool activeInHierarchy
@@ -157,11 +155,6 @@ namespace UnityEngine
             }
             activeSelfField = value;
             World.RefreshActive(this);
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         public T AddComponent<T>() where T : Component
@@ -257,12 +250,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -343,11 +330,6 @@ namespace UnityEngine
             return gameObjectField.GetComponentInParent<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return gameObjectField.GetComponentInChildren<T>(includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return gameObjectField.GetComponentsInChildren<T>(includeInactive);
@@ -356,11 +338,6 @@ namespace UnityEngine
         public bool CompareTag(string tag)
         {
             return gameObjectField.tag == tag;
-        }
-
-        public void SendMessage(string methodName)
-        {
-            gameObjectField.SendMessage(methodName);
         }
 
         // Engine hooks: added to an object, and the start and end of its active and enabled time.
@@ -404,8 +381,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled { get { return enabledField && gameObjectField.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
