@@ -98,23 +98,11 @@ namespace UnityEngine
             }
             if (Time.timeScale > 0f)
             {
-                foreach (var mb in Scripts())
-                {
-                    if (mb.started && Running(mb))
-                    {
-                        CallMessage(mb, "FixedUpdate");
-                    }
-                }
+                SendToStarted("FixedUpdate");
                 Physics2D.Step(Time.deltaTime);
             }
-            foreach (var mb in Scripts())
-            {
-                if (mb.started && Running(mb))
-                {
-                    CallMessage(mb, "Update");
-                }
-            }
-            foreach (var c in components.ToArray())
+            SendToStarted("Update");
+            foreach (var c in LiveComponents())
             {
                 if (c is Animator animator && Running(animator))
                 {
@@ -197,6 +185,17 @@ namespace UnityEngine
                 if (mb.awoken)
                 {
                     CallMessage(mb, "OnApplicationPause", paused);
+                }
+            }
+        }
+
+        static void SendToStarted(string message)
+        {
+            foreach (var mb in Scripts())
+            {
+                if (mb.started && Running(mb))
+                {
+                    CallMessage(mb, message);
                 }
             }
         }
