@@ -23,7 +23,7 @@ public class AudioManager : MonoBehaviour {
 	void Start()
 	{
 		SetSoundAudio(PlayerState.ins.GetSound());
-		SetMusic(PlayerState.ins.GetSound());
+		SetMusic(PlayerState.ins.GetMusic());
 	}
 
 	/// <summary>

@@ -292,8 +292,8 @@ public class ShopController : MonoBehaviour
         btnSpear.sprite = btn2;
         btnBooster.sprite = btn2;
         btnMoreCoins.sprite = btn1;
-        SetItemShop(true);
-        SetIAP(false);
+        SetItemShop(false);
+        SetIAP(true);
     }
 
     public void ChangeToHelmetShop()

@@ -86,6 +86,22 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
         }
+
+        /// <summary>
+        /// The components of type T on active objects, in creation order.
+        /// </summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (var c in World.LiveComponents())
+            {
+                if (c is T t && c.gameObject.activeInHierarchy)
+                {
+                    list.Add(t);
+                }
+            }
+            return list.ToArray();
+        }
     }
 
     public sealed class GameObject : Object

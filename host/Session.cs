@@ -1,0 +1,190 @@
+// The player's side of the host: runs typed commands, one per line, on the scene and its frame
+// loop, and prints what a player would see. Everything goes to standard output, with the log.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class Session
+{
+    public readonly Scene scene;
+
+    public Session()
+    {
+        scene = new Scene();
+        World.RunFrame();
+    }
+
+    /// <summary>
+    /// Runs one command line; false once the player quits.
+    /// </summary>
+    public bool Run(string line)
+    {
+        string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#"))
+        {
+            return true;
+        }
+        Console.WriteLine("> " + line.Trim());
+        try
+        {
+            switch (words[0])
+            {
+                case "click":
+                    Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
+                    break;
+                case "drag":
+                    Drag(new Vector2(Number(words[1]), Number(words[2])), new Vector2(Number(words[3]), Number(words[4])));
+                    break;
+                case "wait":
+                    World.Run(Number(words[1]));
+                    break;
+                case "show":
+                    Console.Write(Show());
+                    break;
+                case "seed":
+                    UnityEngine.Random.InitState(int.Parse(words[1]));
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    Console.WriteLine("unknown command: " + words[0]);
+                    break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+        {
+            Console.WriteLine("usage: click NAME [N] | drag X1 Y1 X2 Y2 | wait SECONDS | show | seed N | quit");
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// The end of a run: the engine's quit messages, then the scene is gone.
+    /// </summary>
+    public void Quit()
+    {
+        World.Quit();
+    }
+
+    /// <summary>
+    /// A finger on the Nth active button of that name: the event system selects it and the click
+    /// runs its listeners.
+    /// </summary>
+    void Click(string name, int n)
+    {
+        var button = scene.root.GetComponentsInChildren<Button>().Where(b => b.name == name).Skip(n - 1).FirstOrDefault();
+        if (button == null)
+        {
+            Console.WriteLine("no active button " + name + (n > 1 ? " " + n : ""));
+            return;
+        }
+        EventSystem.current.SetSelectedGameObject(button.gameObject);
+        button.onClick.Invoke();
+        World.RunFrame();
+    }
+
+    /// <summary>
+    /// A press on empty space at the first world point, a move to the second over ten frames, and a
+    /// release there.
+    /// </summary>
+    void Drag(Vector2 from, Vector2 to)
+    {
+        EventSystem.current.SetSelectedGameObject(null);
+        Camera camera = Camera.main;
+        Input.SetMouse(camera.WorldToScreenPoint(from), true);
+        World.RunFrame();
+        for (int i = 1; i <= 10; i++)
+        {
+            Input.SetMouse(camera.WorldToScreenPoint(from + (to - from) * (i / 10f)), true);
+            World.RunFrame();
+        }
+        Input.SetMouse(camera.WorldToScreenPoint(to), false);
+        World.RunFrame();
+    }
+
+    public string Show()
+    {
+        var text = new StringBuilder();
+        int buy = 0;
+        foreach (var panel in scene.panels.Where(p => p.activeInHierarchy))
+        {
+            text.AppendLine("== " + panel.name);
+            ShowTexts(panel.transform, text, ref buy);
+        }
+        var buttons = scene.canvas.GetComponentsInChildren<Button>()
+            .Where(b => b.GetComponentInParent<ItemShop>() == null)
+            .Select(b => b.image.sprite.name == b.name ? b.name : b.name + "(" + b.image.sprite.name + ")");
+        text.AppendLine("buttons: " + string.Join(" ", buttons));
+        bool mute = (bool)typeof(AudioManager).GetField("isMute", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AudioManager.instance);
+        text.AppendLine("audio: sound " + (mute ? "off" : "on") + ", music " + (scene.music.isPlaying ? "playing" : "stopped"));
+        foreach (var entity in UnityEngine.Object.FindObjectsOfType<Entity>())
+        {
+            text.AppendLine(ShowEntity(entity));
+        }
+        return text.ToString();
+    }
+
+    /// <summary>
+    /// The active texts under a panel, leaving nested panels to their own heading; a shop row is
+    /// one line, numbered as `click Buy N` counts its button.
+    /// </summary>
+    void ShowTexts(Transform t, StringBuilder text, ref int buy)
+    {
+        foreach (Transform child in t)
+        {
+            if (!child.gameObject.activeInHierarchy || scene.panels.Contains(child.gameObject))
+            {
+                continue;
+            }
+            var row = child.GetComponent<ItemShop>();
+            if (row != null)
+            {
+                string state = "equipped";
+                if (row.btnBuy.gameObject.activeInHierarchy)
+                {
+                    buy++;
+                    state = "Buy " + buy + ": " + (row.iconCost.gameObject.activeInHierarchy ? row.costText.text + " " + row.iconCost.sprite.name : row.btnText.text);
+                }
+                text.AppendLine("  [" + state + "] " + row.itemName.text + ": " + row.description.text);
+                continue;
+            }
+            var label = child.GetComponent<Text>();
+            if (label != null)
+            {
+                text.AppendLine("  " + child.name + ": " + label.text);
+            }
+            ShowTexts(child, text, ref buy);
+        }
+    }
+
+    static string ShowEntity(Entity entity)
+    {
+        Vector3 p = entity.transform.position;
+        string line = string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.0}, {2:0.0}): head {3}, body {4}{5}",
+            entity.name.Replace("(Clone)", ""), p.x, p.y, entity.aboveHealth, entity.belowHealth, entity.isDeath ? ", dead" : "");
+        var controller = entity.GetComponent<PlayerController>();
+        if (controller != null)
+        {
+            line += controller.enabled ? ", input on" : ", input off";
+        }
+        var inventory = entity.GetComponent<Inventory>();
+        if (inventory != null)
+        {
+            var booster = inventory.shieldPoint.GetComponentsInChildren<MonoBehaviour>().Select(b => b.name.Replace("(Clone)", "")).FirstOrDefault();
+            line += "; spear " + inventory.spear1.sprite.name + " (" + PlayerState.var_Bullet + ")"
+                + ", helmet " + (inventory.helmetSprite.sprite == null ? "none" : inventory.helmetSprite.sprite.name) + " (" + PlayerState.var_Helmet + ")"
+                + ", booster " + (booster ?? "none");
+        }
+        return line;
+    }
+
+    static float Number(string word)
+    {
+        return float.Parse(word, CultureInfo.InvariantCulture);
+    }
+}
