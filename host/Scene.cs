@@ -19,6 +19,7 @@ public class Scene
 
     Transform prefabs;
     UIManager ui;
+    PauseManager pause;
 
     public Scene()
     {
@@ -105,7 +106,7 @@ public class Scene
     void BuildMenu(PlayerSpear spears, PlayerHelmet helmets, PlayerBooster boosters)
     {
         var menu = Make("MainMenuManager", root.transform).AddComponent<MainMenuManager>();
-        var pause = Make("PauseManager", root.transform).AddComponent<PauseManager>();
+        pause = Make("PauseManager", root.transform).AddComponent<PauseManager>();
         pause.musicOn = Sprite.Create("MusicOn");
         pause.musicOff = Sprite.Create("MusicOff");
         pause.soundOn = Sprite.Create("SoundOn");
@@ -208,7 +209,7 @@ public class Scene
         fly.anim.AddEvent("IsFly", 1f, "EndAnimation");
         fly.gameObject.SetActive(false);
         ui.fly_Text = fly.gameObject;
-        FindComponent<PauseManager>().onPlayUI = hud;
+        pause.onPlayUI = hud;
 
         var lose = Make("LoseManager", root.transform).AddComponent<LoseManager>();
         var panel = Panel("Lose", canvas.transform, false);
@@ -237,7 +238,6 @@ public class Scene
     void BuildTwoPlayer()
     {
         var multi = Make("MultiPlayerUIManager", root.transform).AddComponent<MultiPlayerUIManager>();
-        var pause = FindComponent<PauseManager>();
         var hud = Panel("TwoPlayerHUD", canvas.transform, false);
         multi.onPlayUI = hud;
         multi.leftHealth = new GameObject[5];
@@ -380,11 +380,6 @@ public class Scene
         var image = Make(name, parent).AddComponent<Image>();
         image.sprite = Sprite.Create(name);
         return image;
-    }
-
-    T FindComponent<T>() where T : Component
-    {
-        return root.GetComponentsInChildren<T>(true)[0];
     }
 
     /// <summary>
