@@ -1,5 +1,6 @@
 // The game's catalogues in their plainest form: the spears, helmets and boosters that the shop
-// sells and the player wears (ScriptableObject assets in the engine's project). Each item's number
+// sells and the player wears, and the waves of enemies (ScriptableObject assets in the engine's
+// project). Each item's number
 // is its position in its list; the art is blank sprites named after the item.
 using System.Collections.Generic;
 using UnityEngine;
@@ -62,6 +63,44 @@ public static class Catalogue
             Booster(1, "Red Sphere", "A sphere that sends shots back", 3000, redSphere)
         };
         return catalogue;
+    }
+
+    /// <summary>
+    /// Seven waves, the last one repeating: archers alone first, then the other kinds join, and
+    /// each wave's chance of extras (armour, apple, moving, teleport, two fireballs) grows.
+    /// </summary>
+    public static List<TurnInfor> Turns()
+    {
+        return new List<TurnInfor>
+        {
+            Turn(1, 2f, 0f, 1f, 0f, 0f, 0f),
+            Turn(2, 2f, 0.5f, 0.5f, 0f, 0f, 0.2f),
+            Turn(2, 2f, 0.3f, 0.4f, 0.3f, 0f, 0.3f),
+            Turn(3, 2f, 0.3f, 0.3f, 0.2f, 0.2f, 0.3f),
+            Turn(3, 1.5f, 0.25f, 0.25f, 0.25f, 0.25f, 0.45f),
+            Turn(4, 1.5f, 0.25f, 0.25f, 0.25f, 0.25f, 0.6f),
+            Turn(5, 1.5f, 0.25f, 0.25f, 0.25f, 0.25f, 0.75f)
+        };
+    }
+
+    static TurnInfor Turn(int count, float gap, float spear, float bow, float staff, float sword, float extra)
+    {
+        var turn = ScriptableObject.CreateInstance<TurnInfor>();
+        turn.enemyCount = count;
+        turn.minTime = gap;
+        turn.maxTime = gap;
+        turn.enemies = new List<EnemyInfor>
+        {
+            new EnemyInfor { type = EnemyPrefabType.spear, percentExist = spear },
+            new EnemyInfor { type = EnemyPrefabType.bow, percentExist = bow },
+            new EnemyInfor { type = EnemyPrefabType.staff, percentExist = staff },
+            new EnemyInfor { type = EnemyPrefabType.sword, percentExist = sword }
+        };
+        turn.spear = new SpearEnemy { canMovePercent = extra, hasHelmet1Percent = extra / 2, hasHelmet2Percent = extra / 2 };
+        turn.bow = new BowEnemy { canMovePercent = extra, hasApple = extra, hasShield1 = extra / 2, hasShield2 = extra / 2 };
+        turn.staff = new StaffEnemy { canTeleportPercent = extra / 3, hasShieldPercent = extra / 3, twoBallPercent = extra / 3 };
+        turn.sword = new SwordEnemy { hasArmor1Percent = extra / 2, hasArmor2Percent = extra / 2 };
+        return turn;
     }
 
     static Spear Spear(string name, string description, CostType costType, int cost, PlayerSpearType type)

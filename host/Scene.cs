@@ -10,7 +10,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
-public class Scene
+public partial class Scene
 {
     public GameObject root;
     public GameObject canvas;
@@ -52,11 +52,13 @@ public class Scene
         weapons.booster = boosters;
 
         BuildAudio();
-        Make("EffectFactory", root.transform).AddComponent<EffectFactory>().pools = new List<EffectPool>();
-        Make("EnemyFactory", root.transform).AddComponent<EnemyFactory>().pools = new List<EnemyPool>();
-        Make("WeaponFactory", root.transform).AddComponent<WeaponFactory>().pools = new List<WeaponPool>();
+        BuildWalls();
+        BuildBodyParts();
+        Make("EffectFactory", root.transform).AddComponent<EffectFactory>().pools = Effects();
+        Make("EnemyFactory", root.transform).AddComponent<EnemyFactory>().pools = Enemies();
+        Make("WeaponFactory", root.transform).AddComponent<WeaponFactory>().pools = Projectiles();
         var spawner = Make("EnemySpawner", root.transform).AddComponent<EnemySpawner>();
-        spawner.turns = new List<TurnInfor>();
+        spawner.turns = Catalogue.Turns();
         spawner.offset = new Vector2(2, 2);
         Make("ItemSpawner", root.transform).AddComponent<ItemSpawner>();
 
@@ -262,52 +264,52 @@ public class Scene
     }
 
     /// <summary>
-    /// The player of one-player games: body parts, the held spear, the helmet on its head and the
-    /// shield point for the booster.
+    /// The player of one-player games: body parts, the held spear, the helmet on its head, the
+    /// shield point for the booster, the power-up effects and the throw: a drag is taken from flat
+    /// to steep, and the attack clip shoots from a point clear of the player's own colliders.
     /// </summary>
     GameObject PlayerPrefab(PlayerSpear spears, PlayerHelmet helmets, PlayerBooster boosters)
     {
-        var go = Make("Player", prefabs);
-        go.tag = "Player";
-        var rigid = go.AddComponent<Rigidbody2D>();
-        rigid.isKinematic = true;
-        var player = go.AddComponent<Player>();
+        var player = Fighter<Player>("Player", "Player", 0.2f, out var dead, out var parts);
+        var go = player.gameObject;
         var controller = go.AddComponent<PlayerController>();
         var inventory = go.AddComponent<Inventory>();
-        go.AddComponent<Animator>();
-        var dead = go.AddComponent<DeadController>();
         player.p_Controller = controller;
         player.dead = dead;
-        player.SetHealth(1, 2);
-        player.thanh = Make("HealthBar", go.transform);
-        player.timeDestroyThanh = 1f;
+        player.exp = bodyParts;
 
-        var above = Make("AboveBody", go.transform);
+        var above = parts[0].transform.parent.gameObject;
         Set(controller, "aboveBody", above.transform);
-        controller.head = Part(above.transform, "Head", "Head", new Vector2(0, 1.5f), new Vector2(0.8f, 0.8f)).transform;
-        controller.body = Part(go.transform, "Body", "Body", new Vector2(0, 0.5f), new Vector2(0.8f, 1.2f)).transform;
-        controller.leg = Part(go.transform, "Leg", "Leg", new Vector2(0, -0.6f), new Vector2(0.8f, 1f)).transform;
+        controller.head = parts[0].transform;
+        controller.body = parts[1].transform;
+        controller.leg = parts[2].transform;
         controller.spear = Make("Spear", above.transform);
+        var shootPoint = Make("ShootPoint", go.transform).transform;
+        shootPoint.localPosition = new Vector3(2f, 1.5f);
+        Set(controller, "shootPoint", shootPoint);
+        Set(controller, "p_Weapon", playerWeapon);
+        Set(controller, "minAngle", -1f);
+        Set(controller, "maxAngle", 85f);
+        controller.maxForce = 1500f;
+        string[] effects = { "threePowEff", "ThreePow", "boomEff", "ExpShoot", "xuyenEff", "XuyenShoot" };
+        for (int i = 0; i < effects.Length; i += 2)
+        {
+            var particles = Make(effects[i + 1], go.transform);
+            particles.SetActive(false);
+            Set(controller, effects[i], particles.AddComponent<ParticleSystem>());
+        }
 
         inventory.spearData = spears;
         inventory.helmetData = helmets;
         inventory.boosterData = boosters;
         inventory.spear1 = Make("Spear1", controller.spear.transform).AddComponent<SpriteRenderer>();
         inventory.spear2 = Make("Spear2", controller.spear.transform).AddComponent<SpriteRenderer>();
-        var helmet = Make("Helmet", controller.head);
-        helmet.layer = LayerMask.NameToLayer("Armor");
-        inventory.helmetSprite = helmet.AddComponent<SpriteRenderer>();
-        helmet.AddComponent<BoxCollider2D>().isTrigger = true;
-        var hat = helmet.AddComponent<HatInfor>();
-        hat.hatName = Armor.NormalHelmet;
-        hat.r2 = helmet.AddComponent<Rigidbody2D>();
-        hat.r2.isKinematic = true;
+        var helmet = Hat(controller.head, "Helmet", "Untagged", Armor.NormalHelmet, 1);
+        helmet.SetActive(true);
+        inventory.helmetSprite = helmet.GetComponent<SpriteRenderer>();
+        inventory.helmetSprite.sprite = null;
         inventory.shieldPoint = Make("ShieldPoint", go.transform).transform;
-        inventory.shieldPoint.localPosition = new Vector3(1.5f, 0.5f, 0);
-
-        dead.r2 = rigid;
-        dead.rbs = new List<Rigidbody2D>();
-        dead.cols = new List<Collider2D>();
+        inventory.shieldPoint.localPosition = new Vector3(0, 0.5f, 0);
         return go;
     }
 
@@ -328,15 +330,24 @@ public class Scene
         return go;
     }
 
-    GameObject Part(Transform parent, string name, string layer, Vector2 offset, Vector2 size)
+    /// <summary>
+    /// A body part: a trigger box on the part's layer, placed where the part stands.
+    /// </summary>
+    static BoxCollider2D Part(Transform parent, string name, string layer, Vector2 position, Vector2 size)
     {
         var go = Make(name, parent);
         go.layer = LayerMask.NameToLayer(layer);
+        go.transform.localPosition = position;
+        return Box(go, size, Vector2.zero);
+    }
+
+    static BoxCollider2D Box(GameObject go, Vector2 size, Vector2 offset)
+    {
         var box = go.AddComponent<BoxCollider2D>();
         box.isTrigger = true;
-        box.offset = offset;
         box.size = size;
-        return go;
+        box.offset = offset;
+        return box;
     }
 
     GameObject Mark(string name)

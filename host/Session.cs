@@ -103,6 +103,11 @@ public class Session
             Input.SetMouse(camera.WorldToScreenPoint(from + (to - from) * (i / 10f)), true);
             World.RunFrame();
         }
+        LineRenderer aim = GameController.ins.line;
+        if (aim.gameObject.activeInHierarchy)
+        {
+            Console.WriteLine("aim line from " + Point(aim.GetPosition(0)) + " to " + Point(aim.GetPosition(1)));
+        }
         Input.SetMouse(camera.WorldToScreenPoint(to), false);
         World.RunFrame();
     }
@@ -125,6 +130,21 @@ public class Session
         foreach (var entity in UnityEngine.Object.FindObjectsOfType<Entity>())
         {
             text.AppendLine(ShowEntity(entity));
+        }
+        foreach (var bullet in UnityEngine.Object.FindObjectsOfType<Bullet>().Where(b => InView(b.transform.position)))
+        {
+            Transform stuck = bullet.r2 == null ? bullet.transform.parent : null;
+            Entity wearer = stuck == null ? null : stuck.GetComponentInParent<Entity>();
+            text.AppendLine(Name(bullet) + " at " + Point(bullet.transform.position) + (stuck == null ? "" : " in " + (wearer == null ? "" : Name(wearer) + "'s ") + stuck.name));
+        }
+        foreach (var apple in UnityEngine.Object.FindObjectsOfType<Collider2D>().Where(c => c.CompareTag("Apple") && InView(c.transform.position)).Select(c => c.transform))
+        {
+            text.AppendLine("Apple at " + Point(apple.position) + (apple.parent == null ? "" : " on " + Name(apple.parent)));
+        }
+        var effects = EffectFactory.instance.GetComponentsInChildren<Transform>().Where(t => t.parent == EffectFactory.instance.transform);
+        if (effects.Any())
+        {
+            text.AppendLine("effects: " + string.Join(" ", effects.Select(t => Name(t) + " at " + Point(t.position))));
         }
         return text.ToString();
     }
@@ -172,6 +192,27 @@ public class Session
         {
             line += controller.enabled ? ", input on" : ", input off";
         }
+        var enemy = entity.GetComponent<Enemy>();
+        if (enemy != null)
+        {
+            // What the wave gave it: its armour, the mage's staff, moving and being slowed by ice.
+            var extras = enemy.GetComponentsInChildren<IArmor>().Select(a => (Component)a)
+                .Select(a => a.GetComponent<SpriteRenderer>().sprite.name).ToList();
+            if (enemy.GetComponent<MageAI>() != null)
+            {
+                extras.AddRange(enemy.GetComponent<MageAI>().staffs.Where(s => s.activeSelf).Select(s => s.name));
+            }
+            var moving = enemy.ai.GetType().GetField("isCanMove", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (moving != null && (bool)moving.GetValue(enemy.ai))
+            {
+                extras.Add("moving");
+            }
+            if (enemy.ice.activeSelf)
+            {
+                extras.Add("iced");
+            }
+            line += extras.Count > 0 ? "; " + string.Join(", ", extras) : "";
+        }
         var inventory = entity.GetComponent<Inventory>();
         if (inventory != null)
         {
@@ -179,8 +220,30 @@ public class Session
             line += "; spear " + inventory.spear1.sprite.name + " (" + PlayerState.var_Bullet + ")"
                 + ", helmet " + (inventory.helmetSprite.sprite == null ? "none" : inventory.helmetSprite.sprite.name) + " (" + PlayerState.var_Helmet + ")"
                 + ", booster " + (booster ?? "none");
+            var effects = entity.GetComponentsInChildren<ParticleSystem>().Select(e => e.name);
+            line += effects.Any() ? "; effect " + string.Join(" ", effects) : "";
+            string next = PlayerState.isThreePow ? "ThreePow" : PlayerState.isExp ? "ExpShoot" : PlayerState.isXuyen ? "XuyenShoot" : null;
+            line += next != null ? "; next throw " + next : "";
         }
         return line;
+    }
+
+    /// <summary>
+    /// Whether a point is in the view; what falls out of it is no longer shown.
+    /// </summary>
+    static bool InView(Vector3 p)
+    {
+        return Mathf.Abs(p.x) <= Resolution.screenInWorldPoint.x && Mathf.Abs(p.y) <= Resolution.screenInWorldPoint.y;
+    }
+
+    static string Name(Component c)
+    {
+        return c.name.Replace("(Clone)", "");
+    }
+
+    static string Point(Vector3 p)
+    {
+        return string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0})", p.x, p.y);
     }
 
     static float Number(string word)

@@ -53,7 +53,7 @@ public class ArrowAI : MonoBehaviour, IEnemy
     GameObject cur_Shield;
     GameObject cur_Hat;
 
-    int slow_Speed;
+    int slow_Speed = 1;
     public float[] Percent;
 
 
@@ -258,8 +258,6 @@ public class ArrowAI : MonoBehaviour, IEnemy
         //khu trn
         if (transform.position.y <= camSize.y - 4f && isUp)
         {
-            // slow_Speed is 0 until SetSlow or SetNormal runs, so moving before that divides by
-            // zero.
             transform.Translate(Vector2.up * Speed * Time.deltaTime / slow_Speed);
             isUp = true;
         }

@@ -3,6 +3,7 @@
 // tests and reported as OnTriggerEnter2D when they start. No collision response is simulated.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -188,10 +189,12 @@ namespace UnityEngine
         /// <summary>
         /// Moves the bodies, then reports each pair of colliders that started to overlap: at least
         /// one a trigger, at least one with a body, not both on the same body, on layers that
-        /// collide. Each side's object and its body's object get OnTriggerEnter2D(the other).
+        /// collide. Each side's object and its body's object get OnTriggerEnter2D(the other), pairs
+        /// in the order they began to touch during the step.
         /// </summary>
         internal static void Step(float dt)
         {
+            var moves = new Dictionary<Rigidbody2D, Vector2>();
             var colliders = new List<Collider2D>();
             foreach (var c in World.LiveComponents())
             {
@@ -204,6 +207,7 @@ namespace UnityEngine
                     if (move.x != 0f || move.y != 0f)
                     {
                         rb.transform.position += (Vector3)move;
+                        moves[rb] = move;
                     }
                 }
             }
@@ -243,7 +247,7 @@ namespace UnityEngine
                 }
             }
             contacts = now;
-            foreach (var (a, b) in started)
+            foreach (var (a, b) in started.OrderBy(pair => Entry(pair, moves)).ToList())
             {
                 // Earlier messages of this step may have turned either side off.
                 if (World.Running(a) && World.Running(b))
@@ -252,6 +256,33 @@ namespace UnityEngine
                     Send(b, a);
                 }
             }
+        }
+
+        /// <summary>
+        /// When in the step a pair began to touch, in eighths: the shapes are moved back along
+        /// their bodies' moves and tested from the start of the step on.
+        /// </summary>
+        static float Entry((Collider2D, Collider2D) pair, Dictionary<Rigidbody2D, Vector2> moves)
+        {
+            var (a, b) = pair;
+            Vector2 moveA = a.body != null && moves.TryGetValue(a.body, out var ma) ? ma : Vector2.zero;
+            Vector2 moveB = b.body != null && moves.TryGetValue(b.body, out var mb) ? mb : Vector2.zero;
+            Vector2 centerA = a.center, centerB = b.center;
+            float entry = 1f;
+            for (int i = 0; i < 8; i++)
+            {
+                float back = 1f - i / 8f;
+                a.center = centerA - moveA * back;
+                b.center = centerB - moveB * back;
+                if (a.Overlaps(b))
+                {
+                    entry = i / 8f;
+                    break;
+                }
+            }
+            a.center = centerA;
+            b.center = centerB;
+            return entry;
         }
 
         static void Send(Collider2D self, Collider2D other)
