@@ -163,7 +163,7 @@ public partial class Scene
         Set(ai, "applePoint", applePoint);
         ai.shield1 = WoodShield(ai.transform, "ArrowEnemy");
         ai.shield2 = Armour<MetalShield>(ai.transform, "MetalShield", "ArrowEnemy", new Vector2(0.3f, 2.2f));
-        Set(ai.shield2.GetComponent<MetalShield>(), "shielName", Armor.MetalShield);
+        ai.shield2.GetComponent<MetalShield>().shielName = Armor.MetalShield;
         return ai.gameObject;
     }
 
