@@ -195,11 +195,7 @@ public partial class Scene
             ai.staffs.Add(Picture2D(above, staff));
             ai.staffs[ai.staffs.Count - 1].SetActive(false);
         }
-        ai.shield = Sphere<BlueSpere>("EnergySphere", Armor.EnergyShield);
-        ai.shield.tag = "StaffEnemy";
-        ai.shield.transform.SetParent(ai.transform, false);
-        ai.shield.transform.localPosition = new Vector3(0, 0.5f);
-        ai.shield.SetActive(false);
+        ai.shield = EnemySphere<BlueSpere>(ai.transform, "EnergySphere", "StaffEnemy", Armor.EnergyShield);
         ai.teleportAnim = Make("Teleport", prefabs);
         ai.teleportAnim.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Teleport");
         ai.blindTime = 3f;
@@ -218,11 +214,7 @@ public partial class Scene
         ai.hat1 = Hat(head, "Helmet", "SwordEnemy", Armor.NormalHelmet, 1);
         ai.hat2 = Hat(head, "IronHelmet", "SwordEnemy", Armor.NormalHelmet, 2);
         ai.shield1 = WoodShield(ai.transform, "SwordEnemy");
-        ai.shield2 = Sphere<RedSpere>("ReflectSphere", Armor.ReflativeShield);
-        ai.shield2.tag = "SwordEnemy";
-        ai.shield2.transform.SetParent(ai.transform, false);
-        ai.shield2.transform.localPosition = new Vector3(0, 0.5f);
-        ai.shield2.SetActive(false);
+        ai.shield2 = EnemySphere<RedSpere>(ai.transform, "ReflectSphere", "SwordEnemy", Armor.ReflativeShield);
         return ai.gameObject;
     }
 
@@ -301,6 +293,19 @@ public partial class Scene
         info.r2 = hat.AddComponent<Rigidbody2D>();
         info.r2.isKinematic = true;
         return hat;
+    }
+
+    /// <summary>
+    /// A booster-like sphere around an enemy, tagged with its kind; hidden until the wave gives it.
+    /// </summary>
+    GameObject EnemySphere<T>(Transform enemy, string name, string tag, Armor armor) where T : MonoBehaviour
+    {
+        var sphere = Sphere<T>(name, armor);
+        sphere.tag = tag;
+        sphere.transform.SetParent(enemy, false);
+        sphere.transform.localPosition = new Vector3(0, 0.5f);
+        sphere.SetActive(false);
+        return sphere;
     }
 
     GameObject WoodShield(Transform enemy, string tag)

@@ -141,7 +141,7 @@ public class Session
         {
             text.AppendLine("Apple at " + Point(apple.position) + (apple.parent == null ? "" : " on " + Name(apple.parent)));
         }
-        var effects = EffectFactory.instance.GetComponentsInChildren<Transform>().Where(t => t.parent == EffectFactory.instance.transform);
+        var effects = EffectFactory.instance.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf);
         if (effects.Any())
         {
             text.AppendLine("effects: " + string.Join(" ", effects.Select(t => Name(t) + " at " + Point(t.position))));
@@ -198,9 +198,10 @@ public class Session
             // What the wave gave it: its armour, the mage's staff, moving and being slowed by ice.
             var extras = enemy.GetComponentsInChildren<IArmor>().Select(a => (Component)a)
                 .Select(a => a.GetComponent<SpriteRenderer>().sprite.name).ToList();
-            if (enemy.GetComponent<MageAI>() != null)
+            var mage = enemy.GetComponent<MageAI>();
+            if (mage != null)
             {
-                extras.AddRange(enemy.GetComponent<MageAI>().staffs.Where(s => s.activeSelf).Select(s => s.name));
+                extras.AddRange(mage.staffs.Where(s => s.activeSelf).Select(s => s.name));
             }
             var moving = enemy.ai.GetType().GetField("isCanMove", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (moving != null && (bool)moving.GetValue(enemy.ai))

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -66,7 +67,8 @@ static class Launch
     public static string Throw(Vector3 target)
     {
         var player = PlayerController.instance;
-        Vector3 from = player.transform.position + new Vector3(2f, 1.5f);
+        var shootPoint = (Transform)typeof(PlayerController).GetField("shootPoint", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player);
+        Vector3 from = shootPoint.position;
         double v = player.maxForce * Time.fixedDeltaTime, g = -Physics2D.gravity.y;
         double dx = target.x - from.x, dy = target.y - from.y;
         double angle = Math.Atan((v * v - Math.Sqrt(v * v * v * v - g * (g * dx * dx + 2 * dy * v * v))) / (g * dx));
