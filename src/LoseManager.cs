@@ -196,10 +196,21 @@ public class LoseManager : MonoBehaviour
 
     public void RewardVideo()
     {
+        ManagerAds.Ins.ShowRewardedVideo(CompleteVideo);
     }
 
+    /// <summary>
+    /// A watched video pays the run's coins bonus - 1 more times and hides its button, so it pays
+    /// once.
+    /// </summary>
     void CompleteVideo(bool isComplete)
     {
+        if (isComplete)
+        {
+            UIManager.ins.SetCoinText(coinInGame * (bonus - 1));
+            coinText.text = "x" + coinInGame * bonus;
+            videoReward.SetActive(false);
+        }
     }
     public void NewGame()
     {
@@ -216,6 +227,7 @@ public class LoseManager : MonoBehaviour
     }
     public void LeaderBoard()
     {
+        GameServices.Instance.LogIn(iq);
     }
 
     /// <summary>

@@ -47,8 +47,10 @@ public class Weapon : ScriptableObject
         GameObject weapon = WeaponFactory.instance.GetObject(type);
         weapon.transform.position = startPoint;
         weapon.SetActive(true);
-        // Fixed speed of 20 units per second. No layer mask is set, so the pooled object keeps
+        // Fixed speed of 20 units per second, with no gravity, since a pooled knife whose body was
+        // destroyed comes back with a new one. No layer mask is set, so the pooled object keeps
         // whatever layers it had.
+        weapon.GetComponent<Rigidbody2D>().gravityScale = 0;
         weapon.GetComponent<Rigidbody2D>().velocity = direction * 20f;
     }
 
