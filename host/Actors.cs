@@ -110,9 +110,12 @@ public partial class Scene
             go.AddComponent<SpriteRenderer>().sprite = Sprite.Create(type.ToString());
             if (type == EffectPrefabType.Heart)
             {
+                // Saved inactive: an Item destroys itself when disabled, and the factory disables
+                // what it makes before handing it out.
                 go.tag = "Heart";
                 go.AddComponent<Item>();
                 go.AddComponent<CircleCollider2D>().isTrigger = true;
+                go.SetActive(false);
             }
             else
             {

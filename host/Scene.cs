@@ -54,13 +54,14 @@ public partial class Scene
         BuildAudio();
         BuildWalls();
         BuildBodyParts();
-        Make("EffectFactory", root.transform).AddComponent<EffectFactory>().pools = Effects();
+        var effects = Effects();
+        Make("EffectFactory", root.transform).AddComponent<EffectFactory>().pools = effects;
         Make("EnemyFactory", root.transform).AddComponent<EnemyFactory>().pools = Enemies();
         Make("WeaponFactory", root.transform).AddComponent<WeaponFactory>().pools = Projectiles();
         var spawner = Make("EnemySpawner", root.transform).AddComponent<EnemySpawner>();
         spawner.turns = Catalogue.Turns();
         spawner.offset = new Vector2(2, 2);
-        Make("ItemSpawner", root.transform).AddComponent<ItemSpawner>();
+        Make("ItemSpawner", root.transform).AddComponent<ItemSpawner>().heart = effects.Find(e => e.type == EffectPrefabType.Heart).prefab;
 
         canvas = Make("Canvas", root.transform);
         ui = Make("UIManager", root.transform).AddComponent<UIManager>();
@@ -71,6 +72,9 @@ public partial class Scene
         game.image1 = Mark("AimStart");
         game.image2 = Mark("AimEnd");
         game.playerPrefab = PlayerPrefab(spears, helmets, boosters);
+        game.leftPlayerPre = SidePlayer<LeftPlayer, LeftPlayerController>("LeftPlayer", spears, 1, -1f, 85f);
+        game.rightPlayerPre = SidePlayer<RightPlayer, RightPlayerController>("RightPlayer", spears, -1, -95f, 179f);
+        game.energyShield = EnergyShield();
 
         // The player that stands in the menu, as placed in the scene with its aim line.
         var player = Object.Instantiate(game.playerPrefab, root.transform);
@@ -310,6 +314,55 @@ public partial class Scene
         inventory.helmetSprite.sprite = null;
         inventory.shieldPoint = Make("ShieldPoint", go.transform).transform;
         inventory.shieldPoint.localPosition = new Vector3(0, 0.5f, 0);
+        return go;
+    }
+
+    /// <summary>
+    /// A player of the two-player game: the body every fighter has, the held spear that Inventory_2
+    /// shows, and the throw of the two-player spear from a point on its side (1 for the left, -1
+    /// for the right), clear of its own colliders. The right player takes aims outside its angles.
+    /// </summary>
+    GameObject SidePlayer<TPlayer, TController>(string name, PlayerSpear spears, float side, float minAngle, float maxAngle)
+        where TPlayer : Entity where TController : MonoBehaviour
+    {
+        var player = Fighter<TPlayer>(name, "Player", 0.2f, out var dead, out var parts);
+        var go = player.gameObject;
+        var controller = go.AddComponent<TController>();
+        Set(player, "p_Controller", controller);
+        Set(player, "dead", dead);
+        var above = parts[0].transform.parent;
+        var spear = Make("Spear", above);
+        string[] fields = { "aboveBody", "head", "body", "leg", "spear" };
+        object[] values = { above, parts[0].transform, parts[1].transform, parts[2].transform, spear };
+        for (int i = 0; i < fields.Length; i++)
+        {
+            Set(controller, fields[i], values[i]);
+        }
+        var shootPoint = Make("ShootPoint", go.transform).transform;
+        shootPoint.localPosition = new Vector3(2f * side, 1.5f);
+        Set(controller, "shootPoint", shootPoint);
+        Set(controller, "p_Weapon", Asset(WeaponType.PlayerSpear2P));
+        Set(controller, "minAngle", minAngle);
+        Set(controller, "maxAngle", maxAngle);
+        Set(controller, "maxForce", 1500f);
+        var inventory = go.AddComponent<Inventory_2>();
+        inventory.spearData = spears;
+        inventory.spear1 = Make("Spear1", spear.transform).AddComponent<SpriteRenderer>();
+        inventory.spear2 = Make("Spear2", spear.transform).AddComponent<SpriteRenderer>();
+        return go;
+    }
+
+    /// <summary>
+    /// The shield that a two-player player comes in with: armour around its body that takes spears.
+    /// </summary>
+    GameObject EnergyShield()
+    {
+        var go = Make("EnergyShield", prefabs);
+        go.layer = LayerMask.NameToLayer("Armor");
+        go.transform.localPosition = new Vector3(0, 0.5f);
+        go.AddComponent<SpriteRenderer>().sprite = Sprite.Create("BlueRotationEnergy");
+        go.AddComponent<CircleCollider2D>().radius = 1.5f;
+        go.AddComponent<BlueRotationEnergy>().shieldName = Armor.EnergyShield;
         return go;
     }
 

@@ -120,6 +120,13 @@ public class Session
         {
             text.AppendLine("== " + panel.name);
             ShowTexts(panel.transform, text, ref buy);
+            // Icons that stand for a count, such as the two-player lives, as how many are shown.
+            var icons = panel.transform.Cast<Transform>()
+                .Where(t => t.gameObject.activeSelf && t.GetComponent<Image>() != null && t.GetComponent<Button>() == null && !scene.panels.Contains(t.gameObject));
+            foreach (var icon in icons.GroupBy(t => t.name))
+            {
+                text.AppendLine("  " + icon.Key + ": " + icon.Count());
+            }
         }
         var buttons = scene.canvas.GetComponentsInChildren<Button>()
             .Where(b => b.GetComponentInParent<ItemShop>() == null)
@@ -187,10 +194,15 @@ public class Session
         Vector3 p = entity.transform.position;
         string line = string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.0}, {2:0.0}): head {3}, body {4}{5}",
             entity.name.Replace("(Clone)", ""), p.x, p.y, entity.aboveHealth, entity.belowHealth, entity.isDeath ? ", dead" : "");
-        var controller = entity.GetComponent<PlayerController>();
+        // The one-player controller, or a two-player side's, with the shield it comes back with.
+        var controller = entity.GetComponents<MonoBehaviour>().FirstOrDefault(c => c is PlayerController || c is LeftPlayerController || c is RightPlayerController);
         if (controller != null)
         {
             line += controller.enabled ? ", input on" : ", input off";
+        }
+        if (entity.GetComponentsInChildren<BlueRotationEnergy>().Any())
+        {
+            line += "; energy shield";
         }
         var enemy = entity.GetComponent<Enemy>();
         if (enemy != null)

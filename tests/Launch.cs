@@ -34,6 +34,7 @@ static class Launch
         PlayerState.hit_Combo = 0;
         PlayerState.head_Combo = 0;
         PlayerState.isThreePow = PlayerState.isExp = PlayerState.isXuyen = false;
+        PlayerState.showFullCount = 0;
         return new Session();
     }
 
