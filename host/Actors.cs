@@ -7,7 +7,6 @@ using UnityEngine;
 public partial class Scene
 {
     GameObject bodyParts;
-    Weapon playerWeapon;
 
     /// <summary>
     /// Trigger walls just outside the view, clear of every spawn point and teleport: what reaches
@@ -65,7 +64,6 @@ public partial class Scene
             Set(spear, "spear2", Make("Spear2", spear.transform).AddComponent<SpriteRenderer>());
             spear.effectPoint.SetParent(spear1.transform, true);
         }
-        playerWeapon = Asset(WeaponType.PlayerSpear);
         Projectile<ArrowBullet>(pools, WeaponType.Arrow, new Vector2(0.5f, 0.15f), new Vector2(0.6f, 0f), 1f);
         Projectile<EnemySpearBullet>(pools, WeaponType.EnemySpear, new Vector2(0.6f, 0.2f), new Vector2(1f, 0f), 1f);
         Projectile<FireBallBullet>(pools, WeaponType.FireBall, new Vector2(0.6f, 0.6f), new Vector2(-0.3f, 0f), 1f);

@@ -268,33 +268,15 @@ public partial class Scene
     }
 
     /// <summary>
-    /// The player of one-player games: body parts, the held spear, the helmet on its head, the
-    /// shield point for the booster, the power-up effects and the throw: a drag is taken from flat
-    /// to steep, and the attack clip shoots from a point clear of the player's own colliders.
+    /// The player of one-player games: the body and throw of every player, the helmet on its head,
+    /// the shield point for the booster and the power-up effects; a drag is taken from flat to
+    /// steep.
     /// </summary>
     GameObject PlayerPrefab(PlayerSpear spears, PlayerHelmet helmets, PlayerBooster boosters)
     {
-        var player = Fighter<Player>("Player", "Player", 0.2f, out var dead, out var parts);
-        var go = player.gameObject;
-        var controller = go.AddComponent<PlayerController>();
-        var inventory = go.AddComponent<Inventory>();
-        player.p_Controller = controller;
-        player.dead = dead;
-        player.exp = bodyParts;
-
-        var above = parts[0].transform.parent.gameObject;
-        Set(controller, "aboveBody", above.transform);
-        controller.head = parts[0].transform;
-        controller.body = parts[1].transform;
-        controller.leg = parts[2].transform;
-        controller.spear = Make("Spear", above.transform);
-        var shootPoint = Make("ShootPoint", go.transform).transform;
-        shootPoint.localPosition = new Vector3(2f, 1.5f);
-        Set(controller, "shootPoint", shootPoint);
-        Set(controller, "p_Weapon", playerWeapon);
-        Set(controller, "minAngle", -1f);
-        Set(controller, "maxAngle", 85f);
-        controller.maxForce = 1500f;
+        var controller = Thrower<Player, PlayerController>("Player", WeaponType.PlayerSpear, 1, -1f, 85f, out var spear);
+        var go = controller.gameObject;
+        go.GetComponent<Player>().exp = bodyParts;
         string[] effects = { "threePowEff", "ThreePow", "boomEff", "ExpShoot", "xuyenEff", "XuyenShoot" };
         for (int i = 0; i < effects.Length; i += 2)
         {
@@ -303,11 +285,12 @@ public partial class Scene
             Set(controller, effects[i], particles.AddComponent<ParticleSystem>());
         }
 
+        var inventory = go.AddComponent<Inventory>();
         inventory.spearData = spears;
         inventory.helmetData = helmets;
         inventory.boosterData = boosters;
-        inventory.spear1 = Make("Spear1", controller.spear.transform).AddComponent<SpriteRenderer>();
-        inventory.spear2 = Make("Spear2", controller.spear.transform).AddComponent<SpriteRenderer>();
+        inventory.spear1 = Make("Spear1", spear).AddComponent<SpriteRenderer>();
+        inventory.spear2 = Make("Spear2", spear).AddComponent<SpriteRenderer>();
         var helmet = Hat(controller.head, "Helmet", "Untagged", Armor.NormalHelmet, 1);
         helmet.SetActive(true);
         inventory.helmetSprite = helmet.GetComponent<SpriteRenderer>();
@@ -318,11 +301,26 @@ public partial class Scene
     }
 
     /// <summary>
-    /// A player of the two-player game: the body every fighter has, the held spear that Inventory_2
-    /// shows, and the throw of the two-player spear from a point on its side (1 for the left, -1
-    /// for the right), clear of its own colliders. The right player takes aims outside its angles.
+    /// A player of the two-player game: the body and throw of every player, with the held spear
+    /// that Inventory_2 shows. The right player takes aims outside its angles.
     /// </summary>
     GameObject SidePlayer<TPlayer, TController>(string name, PlayerSpear spears, float side, float minAngle, float maxAngle)
+        where TPlayer : Entity where TController : MonoBehaviour
+    {
+        var go = Thrower<TPlayer, TController>(name, WeaponType.PlayerSpear2P, side, minAngle, maxAngle, out var spear).gameObject;
+        var inventory = go.AddComponent<Inventory_2>();
+        inventory.spearData = spears;
+        inventory.spear1 = Make("Spear1", spear).AddComponent<SpriteRenderer>();
+        inventory.spear2 = Make("Spear2", spear).AddComponent<SpriteRenderer>();
+        return go;
+    }
+
+    /// <summary>
+    /// What every player has: the body of a fighter, the held spear, and the throw of its spear
+    /// between its angles from a point on its side (1 for the left, -1 for the right), clear of its
+    /// own colliders, by the attack clip.
+    /// </summary>
+    TController Thrower<TPlayer, TController>(string name, WeaponType weapon, float side, float minAngle, float maxAngle, out Transform spear)
         where TPlayer : Entity where TController : MonoBehaviour
     {
         var player = Fighter<TPlayer>(name, "Player", 0.2f, out var dead, out var parts);
@@ -331,9 +329,9 @@ public partial class Scene
         Set(player, "p_Controller", controller);
         Set(player, "dead", dead);
         var above = parts[0].transform.parent;
-        var spear = Make("Spear", above);
+        spear = Make("Spear", above).transform;
         string[] fields = { "aboveBody", "head", "body", "leg", "spear" };
-        object[] values = { above, parts[0].transform, parts[1].transform, parts[2].transform, spear };
+        object[] values = { above, parts[0].transform, parts[1].transform, parts[2].transform, spear.gameObject };
         for (int i = 0; i < fields.Length; i++)
         {
             Set(controller, fields[i], values[i]);
@@ -341,15 +339,11 @@ public partial class Scene
         var shootPoint = Make("ShootPoint", go.transform).transform;
         shootPoint.localPosition = new Vector3(2f * side, 1.5f);
         Set(controller, "shootPoint", shootPoint);
-        Set(controller, "p_Weapon", Asset(WeaponType.PlayerSpear2P));
+        Set(controller, "p_Weapon", Asset(weapon));
         Set(controller, "minAngle", minAngle);
         Set(controller, "maxAngle", maxAngle);
         Set(controller, "maxForce", 1500f);
-        var inventory = go.AddComponent<Inventory_2>();
-        inventory.spearData = spears;
-        inventory.spear1 = Make("Spear1", spear.transform).AddComponent<SpriteRenderer>();
-        inventory.spear2 = Make("Spear2", spear.transform).AddComponent<SpriteRenderer>();
-        return go;
+        return controller;
     }
 
     /// <summary>
