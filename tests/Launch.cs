@@ -113,15 +113,26 @@ static class Launch
 
     public static string Play(this Session session, params string[] lines)
     {
-        var output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try
+        return Logged(() =>
         {
             foreach (var line in lines)
             {
                 session.Run(line);
             }
+        });
+    }
+
+    /// <summary>
+    /// What the game prints while it does this, such as the log of a death dealt by the test.
+    /// </summary>
+    public static string Logged(Action action)
+    {
+        var output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            action();
         }
         finally
         {

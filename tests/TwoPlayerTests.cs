@@ -116,12 +116,7 @@ public class TwoPlayerTests
             Assert.DoesNotContain(Object.FindObjectsOfType<LeftPlayer>(), p => !p.isDeath);
             Assert.Contains("energy shield", session.Play("wait 0.2", "show"));
         }
-        var console = System.Console.Out;
-        var log = new System.IO.StringWriter();
-        System.Console.SetOut(log);
-        Side("Left").TakeDamage(BodyType.Head);
-        System.Console.SetOut(console);
-        Assert.Contains("Ads: interstitial shown", log.ToString());
+        Assert.Contains("Ads: interstitial shown", Launch.Logged(() => Side("Left").TakeDamage(BodyType.Head)));
         string shown = session.Play("wait 3.5", "show");
         Assert.Contains("== Win\n  Winner: Player 2 Win\n", shown);
         Assert.DoesNotContain("LeftPlayer", shown);
