@@ -15,7 +15,7 @@ public partial class Scene
     void BuildWalls()
     {
         Wall("LeftWall", new Vector2(-20, 0), new Vector2(2, 40));
-        Wall("RightWall", new Vector2(21, 0), new Vector2(2, 40));
+        Wall("RightWall", new Vector2(23, 0), new Vector2(2, 40));
         Wall("TopWall", new Vector2(0, 14), new Vector2(60, 2));
         Wall("BottomWall", new Vector2(0, -14), new Vector2(60, 2));
     }
@@ -149,7 +149,7 @@ public partial class Scene
     /// </summary>
     GameObject Archer()
     {
-        var ai = EnemyPrefab<ArrowAI>("Archer", "ArrowEnemy", WeaponType.Arrow, EnemyType.Arrow, new float[] { 20, 30, 20 }, out var above, out _);
+        var ai = EnemyPrefab<ArrowAI>("Archer", "ArrowEnemy", WeaponType.Arrow, new float[] { 20, 30, 20 }, out var above, out _);
         ai.Speed = 2f;
         ai.offset = new Vector2(3, 2);
         Set(ai, "bodyAbove", above);
@@ -173,7 +173,7 @@ public partial class Scene
     /// </summary>
     GameObject Spearman()
     {
-        var ai = EnemyPrefab<SpearAI>("Spearman", "SpearEnemy", WeaponType.EnemySpear, EnemyType.Spear, new float[] { 20, 30, 20 }, out var above, out var head);
+        var ai = EnemyPrefab<SpearAI>("Spearman", "SpearEnemy", WeaponType.EnemySpear, new float[] { 20, 30, 20 }, out var above, out var head);
         ai.Speed = 2f;
         ai.offset = new Vector2(3, 2);
         Set(ai, "bodyAbove", above);
@@ -188,7 +188,7 @@ public partial class Scene
     /// </summary>
     GameObject Mage()
     {
-        var ai = EnemyPrefab<MageAI>("Mage", "StaffEnemy", WeaponType.FireBall, EnemyType.Mage, new float[] { 15, 30, 25 }, out var above, out _);
+        var ai = EnemyPrefab<MageAI>("Mage", "StaffEnemy", WeaponType.FireBall, new float[] { 15, 30, 25 }, out var above, out _);
         ai.offset = new Vector2(3, 2);
         ai.staffs = new List<GameObject>();
         foreach (string staff in new[] { "Staff", "TeleportStaff", "ShieldStaff", "TwoBallStaff" })
@@ -209,7 +209,7 @@ public partial class Scene
     /// </summary>
     GameObject Swordsman()
     {
-        var ai = EnemyPrefab<SwordAI>("Swordsman", "SwordEnemy", WeaponType.Knife, EnemyType.Sword, new float[] { 20, 40, 30 }, out var above, out var head);
+        var ai = EnemyPrefab<SwordAI>("Swordsman", "SwordEnemy", WeaponType.Knife, new float[] { 20, 40, 30 }, out var above, out var head);
         ai.Speed = 3f;
         ai.weapon = Picture2D(above, "Knife");
         ai.hat1 = Hat(head, "Helmet", "SwordEnemy", Armor.NormalHelmet, 1);
@@ -224,7 +224,7 @@ public partial class Scene
     /// a spear that adds damage; and the AI's aim: its projectile, the stand-in's gravity and the
     /// odds of head, body and leg.
     /// </summary>
-    T EnemyPrefab<T>(string name, string tag, WeaponType shot, EnemyType kind, float[] percent, out Transform above, out Transform head) where T : MonoBehaviour
+    T EnemyPrefab<T>(string name, string tag, WeaponType shot, float[] percent, out Transform above, out Transform head) where T : MonoBehaviour
     {
         var enemy = Fighter<Enemy>(name, tag, 0.3f, out var dead, out var parts);
         var ai = enemy.gameObject.AddComponent<T>();
@@ -233,8 +233,6 @@ public partial class Scene
         enemy.exp = bodyParts;
         enemy.ice = Picture2D(enemy.transform, "Ice");
         enemy.ice.SetActive(false);
-        enemy.thunderVFX = Picture2D(enemy.transform, "ThunderVFX");
-        enemy.thunderVFX.SetActive(false);
         parts[2].tag = "BodyLeg";
         head = parts[0].transform;
         above = head.parent;
@@ -244,7 +242,6 @@ public partial class Scene
         Set(ai, "e_Weapon", Asset(shot));
         Set(ai, "gravity", Physics2D.gravity.y);
         Set(ai, "Percent", percent);
-        Set(ai, "type", kind);
         return ai;
     }
 

@@ -1,7 +1,7 @@
 // The game's catalogues in their plainest form: the spears, helmets and boosters that the shop
 // sells and the player wears, and the waves of enemies (ScriptableObject assets in the engine's
-// project). Each item's number
-// is its position in its list; the art is blank sprites named after the item.
+// project). Each item's number is its position in its list; the art is blank sprites named after
+// the item.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -87,7 +87,6 @@ public static class Catalogue
     {
         var turn = ScriptableObject.CreateInstance<TurnInfor>();
         turn.enemyCount = count;
-        turn.minTime = gap;
         turn.maxTime = gap;
         turn.enemies = new List<EnemyInfor>
         {

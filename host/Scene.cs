@@ -23,7 +23,6 @@ public partial class Scene
 
     public Scene()
     {
-        Screen.SetResolution(1920, 1080, true);
         root = new GameObject("Scene");
         root.SetActive(false);
         prefabs = new GameObject("Prefabs").transform;
@@ -68,12 +67,12 @@ public partial class Scene
         var game = Make("GameController", root.transform).AddComponent<GameController>();
         game.playerPosition = new Vector2(-13, -4);
         game.line = Make("AimLine", root.transform).AddComponent<LineRenderer>();
-        game.line.positionCount = 2;
+        game.line.gameObject.SetActive(false);
         game.image1 = Mark("AimStart");
         game.image2 = Mark("AimEnd");
         game.playerPrefab = PlayerPrefab(spears, helmets, boosters);
         game.leftPlayerPre = SidePlayer<LeftPlayer, LeftPlayerController>("LeftPlayer", spears, 1, -1f, 85f);
-        game.rightPlayerPre = SidePlayer<RightPlayer, RightPlayerController>("RightPlayer", spears, -1, -95f, 179f);
+        game.rightPlayerPre = SidePlayer<RightPlayer, RightPlayerController>("RightPlayer", spears, -1, -95f, 95f);
         game.energyShield = EnergyShield();
 
         // The player that stands in the menu, as placed in the scene with its aim line.

@@ -212,7 +212,7 @@ public class Enemy : Entity
     protected override void OnTriggerEnter2D(Collider2D collision)
     {
         base.OnTriggerEnter2D(collision);
-        if (!isDeadBuyBoom && collision.tag.CompareTo("Explosion") == 0)
+        if (!isDeadBuyBoom && !isDeath && collision.tag.CompareTo("Explosion") == 0)
         {
             // The flag stops a second explosion overlap from killing or paying again; this death
             // always pays 1 coin.

@@ -78,6 +78,8 @@ public class GameController : MonoBehaviour {
 	{
 		leftPlayerHealth = 5;
 		rightPlayerHealth = 5;
+		CancelInvoke("SpawnLeftPlayer");
+		CancelInvoke("SpawnRightPlayer");
 		if(rightPlayer != null)
 			Destroy(rightPlayer);
 		if(leftPlayer != null)

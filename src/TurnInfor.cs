@@ -57,10 +57,9 @@ public class SpearEnemy
     public void IsHasHelmet()
     {
         float value = Random.value;
+        isHasHelmet1 = isHasHelmet2 = false;
         if (value < hasHelmet1Percent)
         {
-            // Flags are only ever set to true here, so a reused instance keeps the results of
-            // earlier rolls.
             isHasHelmet1 = true;
         }
         else if (value < hasHelmet1Percent + hasHelmet2Percent)
@@ -108,6 +107,7 @@ public class BowEnemy
     public void IsHasShield()
     {
         float value = Random.value;
+        isHasShield1 = isHasShield2 = false;
         if(value < hasShield1)
         {
             isHasShield1 = true;
@@ -137,6 +137,7 @@ public class StaffEnemy
     public void Check()
     {
         float value = Random.value;
+        isCanTeleport = isHasShield = isTwoBall = false;
         if(value < canTeleportPercent)
         {
             isCanTeleport = true;
@@ -167,6 +168,7 @@ public class SwordEnemy
     public void Check()
     {
         float value = Random.value;
+        isHasArmor1 = isHasArmor2 = false;
         if (value < hasArmor1Percent)
         {
             isHasArmor1 = true;

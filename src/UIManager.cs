@@ -149,6 +149,7 @@ public class UIManager : MonoBehaviour
 
     void OnLoadNewGame()
     {
+        CancelInvoke("PlayerDead");
         onPlayUI.SetActive(true);
         pauseUI.SetActive(false);
         loseUI.SetActive(false);
@@ -163,6 +164,7 @@ public class UIManager : MonoBehaviour
     }
     void OnLoadMenu()
     {
+        CancelInvoke("PlayerDead");
         mainMenuUI.SetActive(true);
         loseUI.SetActive(false);
         onPlayUI.SetActive(false);

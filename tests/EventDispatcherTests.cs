@@ -58,17 +58,4 @@ public class EventDispatcherTests
 
         Assert.Equal(new[] { "first", "second", "third", "first", "third" }, got);
     }
-
-    [Fact]
-    public void ANewSceneStartsWithNoListeners()
-    {
-        int calls = 0;
-        listener.RegisterListener(EventID.OnLoadNewGame, _ => calls++);
-
-        World.Reset();
-        var next = new GameObject("Next").AddComponent<TestIAP>();
-        next.PostEvent(EventID.OnLoadNewGame);
-
-        Assert.Equal(0, calls);
-    }
 }

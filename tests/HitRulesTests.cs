@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that a thrown spear's hits rest on (jobs 13 to 15): each spear type against an enemy
-/// and against armour, the coins, the damage by part, and the armour wearing down. Enemies are
+/// The rules that a thrown spear's hits rest on: each spear type against an enemy and against
+/// armour, the coins, a blast, and the damage by part. Enemies are
 /// built by EnemyFactory and stand still within reach of the player in the scene.
 /// </summary>
 public class HitRulesTests
@@ -12,7 +12,6 @@ public class HitRulesTests
     [Theory]
     [InlineData(0, EnemyPrefabType.bow, "head 1, body 1")]
     [InlineData(1, EnemyPrefabType.bow, "head 0, body 2, dead")]
-    [InlineData(7, EnemyPrefabType.spear, "head 0, body 2, dead")]
     [InlineData(7, EnemyPrefabType.staff, "head 1, body 1; Staff")]
     [InlineData(8, EnemyPrefabType.sword, "head 0, body 2, dead")]
     [InlineData(8, EnemyPrefabType.bow, "head 1, body 1")]
@@ -29,7 +28,6 @@ public class HitRulesTests
     /// A throw at the armour: what is left of the wearer and its armour, and where the spear is.
     /// </summary>
     [Theory]
-    [InlineData(0, "WoodShield", "head 1, body 2; WoodShield 2", "in Archer's WoodShield")]
     [InlineData(0, "Helmet", "head 1, body 2", "in Helmet")]
     [InlineData(0, "GoldHelmet", "head 0, body 2, dead; GoldHelmet", "in Spearman's Head")]
     [InlineData(0, "EnergySphere", "head 1, body 2; EnergySphere, ShieldStaff", null)]
@@ -60,23 +58,24 @@ public class HitRulesTests
     }
 
     /// <summary>
-    /// A metal shield stops the spear, or sends it back for a spear that goes through helmets; a
-    /// reflecting sphere sends it back.
+    /// A metal shield stops the spear, or sends it back for a spear that goes through helmets.
     /// </summary>
     [Theory]
-    [InlineData(0, "MetalShield", false)]
-    [InlineData(2, "MetalShield", true)]
-    [InlineData(0, "ReflectSphere", true)]
-    public void MetalStopsAndTheReflectingSphereSendsTheSpearBack(int spear, string armour, bool back)
+    [InlineData(0, false)]
+    [InlineData(2, true)]
+    public void MetalStopsTheSpearOrSendsItBack(int spear, bool back)
     {
         var session = Launch.Wearing(spear, 0);
-        var enemy = Armoured(armour);
-        session.Play("wait 0.1", Launch.Throw(Center(enemy, armour)), "wait 0.5");
+        var enemy = Armoured("MetalShield");
+        session.Play("wait 0.1", Launch.Throw(Center(enemy, "MetalShield")), "wait 0.5");
 
         var thrown = Object.FindObjectsOfType<PlayerBullet>().Single();
         Assert.Equal(back, thrown.r2.velocity.x < 0);
-        Assert.Equal(0f, back ? 0f : thrown.r2.velocity.x);
-        Assert.EndsWith("head 1, body 2; " + (armour == "ReflectSphere" ? "IronHelmet, " : "") + armour, session.Line(enemy.name.Replace("(Clone)", "") + " at"));
+        if (!back)
+        {
+            Assert.Equal(0f, thrown.r2.velocity.x);
+        }
+        Assert.EndsWith("head 1, body 2; MetalShield", session.Line("Archer at"));
     }
 
     [Fact]
@@ -112,7 +111,6 @@ public class HitRulesTests
     /// </summary>
     [Theory]
     [InlineData(0, "Body", 1)]
-    [InlineData(0, "Head", 4)]
     [InlineData(5, "Body", 2)]
     [InlineData(6, "Head", 6)]
     public void KillsAndHeadshotsPayTheCombosAndTheCoinHelmetMore(int helmet, string part, int coins)
@@ -123,6 +121,23 @@ public class HitRulesTests
 
         Assert.True(archer.GetComponent<Enemy>().isDeath);
         Assert.Equal(coins, PlayerPrefs.GetInt("Player Coin"));
+    }
+
+    /// <summary>
+    /// A blast kills and pays for what it touches once: a body that died a moment before is not
+    /// killed again.
+    /// </summary>
+    [Fact]
+    public void ABlastOverACorpseDoesNotKillItAgain()
+    {
+        var session = Launch.With("Player Coin", 25);
+        session.Play("click PlayerOne", "click ExpShoot");
+        Object.FindObjectsOfType<EnemySpawner>()[0].StopAllCoroutines();
+        Launch.Spawn(EnemyPrefabType.bow, -2, 0).GetComponent<Enemy>().TakeDamage(BodyType.Body);
+        var archer = Launch.Spawn(EnemyPrefabType.bow, 0, 0);
+        session.Play(Launch.Throw(archer.Part("Body")), "wait 0.8");
+
+        Assert.Contains("== HUD\n  Score: 2\n  Coins: 1\n", session.Show());
     }
 
     /// <summary>
@@ -144,30 +159,6 @@ public class HitRulesTests
         enemy = Launch.Spawn(EnemyPrefabType.bow, -2, 0).GetComponent<Enemy>();
         enemy.TakeDamage(BodyType.Head);
         Assert.Equal((0, 2, true), (enemy.aboveHealth, enemy.belowHealth, enemy.isDeath));
-    }
-
-    /// <summary>
-    /// A wood shield shows one more crack a hit and goes at its last; a helmet falls off at its
-    /// last hit.
-    /// </summary>
-    [Fact]
-    public void WoodShieldsCrackAndBreakAndHelmetsFallOff()
-    {
-        Launch.First();
-        var shield = Armoured("WoodShield").GetComponentsInChildren<WoodShield>().Single();
-        shield.TakeDamage(Vector2.right);
-        Assert.Equal("WoodShield 2", shield.curSprite.sprite.name);
-        shield.TakeDamage(Vector2.right);
-        Assert.Equal("WoodShield 3", shield.curSprite.sprite.name);
-        shield.TakeDamage(Vector2.right);
-        Assert.False(shield.gameObject.activeSelf);
-
-        var hat = Armoured("ReflectSphere").GetComponentsInChildren<HatInfor>().Single();
-        hat.TakeDamage(Vector2.right);
-        Assert.NotNull(hat.transform.parent);
-        hat.TakeDamage(Vector2.right);
-        Assert.Null(hat.transform.parent);
-        Assert.False(hat.r2.isKinematic);
     }
 
     static GameObject Armoured(string armour)

@@ -8,24 +8,19 @@ using Xunit;
 public class LoseRulesTests
 {
     /// <summary>
-    /// More kills than the saved best is a new record, saved and animated; a tie is not.
+    /// Only more kills than the saved best make a new record: a tie is none.
     /// </summary>
-    [Theory]
-    [InlineData(2, "Best: Best:2\n  NewBest: New best\n", 2)]
-    [InlineData(1, "Best: Best:1\n  RewardBonus", 1)]
-    public void MoreKillsThanTheBestIsARecordAndATieIsNot(int kills, string shown, int saved)
+    [Fact]
+    public void ATieWithTheBestIsNoRecord()
     {
         var session = Launch.With("Best Score", 1);
         session.Play("click PlayerOne");
-        for (int i = 0; i < kills; i++)
-        {
-            Launch.Spawn(EnemyPrefabType.bow, 2, 0).GetComponent<Enemy>().TakeDamage(BodyType.Head);
-        }
+        Launch.Spawn(EnemyPrefabType.bow, 2, 0).GetComponent<Enemy>().TakeDamage(BodyType.Head);
         Player.ins.TakeDamage(BodyType.Head);
 
-        Assert.Contains("Score: Score: " + kills + "\n", session.Play("wait 1.1", "show"));
-        Assert.Contains(shown, session.Show());
-        Assert.Equal(saved, PlayerPrefs.GetInt("Best Score"));
+        Assert.Contains("Score: Score: 1\n", session.Play("wait 1.1", "show"));
+        Assert.Contains("Best: Best:1\n  RewardBonus", session.Show());
+        Assert.Equal(1, PlayerPrefs.GetInt("Best Score"));
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 10, from the host's typed commands.
+/// The menu, progress and shop, from the host's typed commands.
 /// </summary>
 public class MenuAndShopTests
 {

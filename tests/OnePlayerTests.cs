@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 11 to 17 and 20, from the host's typed commands.
+/// One player's run, from the host's typed commands: the start, the throw, hits and kills, each
+/// spear type, armour, apples, waves and power-ups.
 /// </summary>
 public class OnePlayerTests
 {
@@ -75,7 +76,6 @@ public class OnePlayerTests
         var archer = Launch.Enemy();
         string throwAtBody = Launch.Throw(archer.Part("Body") + new Vector3(-1, 0));
 
-        Assert.Contains("Archer at", session.Line("Archer at"));
         Assert.EndsWith("; WoodShield", session.Line("Archer at"));
         Assert.Contains("in Archer's WoodShield", session.Play(throwAtBody, "wait 0.8", "show"));
         Assert.EndsWith("; WoodShield 2", session.Line("Archer at"));
@@ -112,6 +112,25 @@ public class OnePlayerTests
 
         string shown = session.Play("show");
         Assert.Equal(2, shown.Split('\n').Count(l => l.StartsWith("Spearman at") && l.EndsWith("head 1, body 2; Helmet")));
+    }
+
+    /// <summary>
+    /// A swordsman comes in from beyond the right edge of the view, its reflecting sphere with it,
+    /// and the sphere sends a spear back.
+    /// </summary>
+    [Fact]
+    public void AnArmouredSwordsmanWalksInAndItsSphereSendsTheSpearBack()
+    {
+        var session = Launch.First();
+        var turn = Object.FindObjectsOfType<EnemySpawner>()[0].turns[0];
+        turn.enemies.ForEach(e => e.percentExist = e.type == EnemyPrefabType.sword ? 1 : 0);
+        turn.sword.hasArmor2Percent = 1;
+        session.Play("click PlayerOne", "wait 7.7");
+        var sphere = Object.FindObjectsOfType<RedSpere>().Single();
+        Assert.EndsWith("head 1, body 2; IronHelmet, ReflectSphere", session.Line("Swordsman at"));
+
+        session.Play(Launch.Throw(sphere.transform.position), "wait 0.6");
+        Assert.True(Object.FindObjectsOfType<PlayerBullet>().Single().r2.velocity.x < -20);
     }
 
     [Fact]

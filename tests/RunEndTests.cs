@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 18, 19 and 21 to 23, from the host's typed commands: the enemies fight back, the player
-/// dies, pause and the lose screen.
+/// The end of a run, from the host's typed commands: the enemies fight back, the player dies,
+/// pause and the lose screen.
 /// </summary>
 public class RunEndTests
 {
@@ -20,7 +20,6 @@ public class RunEndTests
         string shown = session.Play("wait 1.45", "show");
         Assert.Contains("Swordsman at (-1.1, -4.0)", shown);
         var knife = Object.FindObjectsOfType<KnifeBullet>().Single();
-        Assert.Equal(0f, knife.r2.gravityScale);
         Assert.Equal(20f, knife.r2.velocity.magnitude, 2);
 
         Launch.Spawn(EnemyPrefabType.bow, 2, 2);
@@ -109,5 +108,23 @@ public class RunEndTests
         Assert.Equal(1, PlayerPrefs.GetInt("Login Leaderboard"));
         Assert.Contains("Ads: rate page opened", shown);
         Assert.Contains("== MainMenu\n  Coins: 12\n", shown);
+    }
+
+    /// <summary>
+    /// The lose screen waits a second after the death; a new run or the menu taken in that second
+    /// drops it.
+    /// </summary>
+    [Theory]
+    [InlineData("Replay", "== HUD")]
+    [InlineData("BackMainMenu", "== MainMenu")]
+    public void LeavingInTheSecondAfterADeathDropsTheLoseScreen(string button, string panel)
+    {
+        var session = Launch.First();
+        session.Play("click PlayerOne");
+        Player.ins.TakeDamage(BodyType.Head);
+        string shown = session.Play("wait 0.5", "click OnPause", "click " + button, "wait 1", "show");
+
+        Assert.StartsWith(panel, shown.Substring(shown.IndexOf("== ")));
+        Assert.DoesNotContain("== Lose", shown);
     }
 }

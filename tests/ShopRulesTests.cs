@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The shop's rules that jobs 5 to 8 rest on.
+/// The shop's rules that its tabs and the buying of spears, helmets and boosters rest on.
 /// </summary>
 public class ShopRulesTests
 {
@@ -27,33 +27,39 @@ public class ShopRulesTests
 
     /// <summary>
     /// One below the cost changes nothing (a video item plays a video for one view instead); the
-    /// cost itself buys and equips, taking it unless it is a best score to reach.
+    /// cost itself buys and equips, taking it unless it is a best score to reach. The menu's tests
+    /// have the coin items bought and the spear's video played.
     /// </summary>
     [Theory]
-    [InlineData("ChangeToSpearShop", "Heavy Spear", "Player Coin", 1000, 0)]
-    [InlineData("ChangeToSpearShop", "Shield Breaker", "Current Apple", 5, 0)]
-    [InlineData("ChangeToSpearShop", "Armour Breaker", "Head Shot", 10, 0)]
-    [InlineData("ChangeToSpearShop", "Healing Spear", "Best Score", 20, 20)]
-    [InlineData("ChangeToSpearShop", "Double Spear", "Watch Video", 3, 0)]
-    [InlineData("ChangeToHelmetShop", "Headband", "Player Coin", 500, 0)]
-    [InlineData("ChangeToHelmetShop", "Arrow Guard", "Current Apple", 10, 0)]
-    [InlineData("ChangeToHelmetShop", "Iron Helmet", "Head Shot", 15, 0)]
-    [InlineData("ChangeToHelmetShop", "Lucky Cap", "Best Score", 15, 15)]
-    [InlineData("ChangeToHelmetShop", "Golden Crown", "Watch Video", 5, 0)]
-    public void EachCostTypeBuysWithEnoughAndNotWithTooLittle(string tab, string item, string key, int cost, int left)
+    [InlineData("ChangeToSpearShop", "Heavy Spear", "Player Coin", 1000, 0, true, false)]
+    [InlineData("ChangeToSpearShop", "Shield Breaker", "Current Apple", 5, 0, true, true)]
+    [InlineData("ChangeToSpearShop", "Armour Breaker", "Head Shot", 10, 0, true, true)]
+    [InlineData("ChangeToSpearShop", "Healing Spear", "Best Score", 20, 20, true, true)]
+    [InlineData("ChangeToSpearShop", "Double Spear", "Watch Video", 3, 0, false, true)]
+    [InlineData("ChangeToHelmetShop", "Headband", "Player Coin", 500, 0, true, false)]
+    [InlineData("ChangeToHelmetShop", "Arrow Guard", "Current Apple", 10, 0, true, true)]
+    [InlineData("ChangeToHelmetShop", "Iron Helmet", "Head Shot", 15, 0, true, true)]
+    [InlineData("ChangeToHelmetShop", "Lucky Cap", "Best Score", 15, 15, true, true)]
+    [InlineData("ChangeToHelmetShop", "Golden Crown", "Watch Video", 5, 0, true, true)]
+    public void EachCostTypeBuysWithEnoughAndNotWithTooLittle(string tab, string item, string key, int cost, int left, bool tooLittle, bool enough)
     {
-        var session = Launch.With(key, cost - 1);
-        session.Play("click Shop", "click " + tab);
-        session.Buy(item);
-        bool video = key == "Watch Video";
-        Assert.Equal(video ? cost : cost - 1, PlayerPrefs.GetInt(key));
-        Assert.DoesNotContain("] " + item + ":", session.Rows()[0]);
-
-        session = Launch.With(key, cost);
-        session.Play("click Shop", "click " + tab);
-        session.Buy(item);
-        Assert.StartsWith("[equipped] " + item + ":", session.Rows()[0]);
-        Assert.Equal(left, PlayerPrefs.GetInt(key));
+        if (tooLittle)
+        {
+            var session = Launch.With(key, cost - 1);
+            session.Play("click Shop", "click " + tab);
+            session.Buy(item);
+            bool video = key == "Watch Video";
+            Assert.Equal(video ? cost : cost - 1, PlayerPrefs.GetInt(key));
+            Assert.DoesNotContain("] " + item + ":", session.Rows()[0]);
+        }
+        if (enough)
+        {
+            var session = Launch.With(key, cost);
+            session.Play("click Shop", "click " + tab);
+            session.Buy(item);
+            Assert.StartsWith("[equipped] " + item + ":", session.Rows()[0]);
+            Assert.Equal(left, PlayerPrefs.GetInt(key));
+        }
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 24 to 26, from the host's typed commands, and the rules of lives and hearts.
+/// The two-player game, from the host's typed commands, and the rules of lives and hearts.
 /// </summary>
 public class TwoPlayerTests
 {
@@ -137,5 +137,28 @@ public class TwoPlayerTests
         Assert.DoesNotContain("LeftPlayer", shown);
         Assert.DoesNotContain("RightPlayer", shown);
         Assert.Contains("Player at (-13.0, -4.0)", shown);
+    }
+
+    /// <summary>
+    /// A side that died just before the other's last life waits for its respawn; RePlay at once
+    /// starts the new game with one player a side, without that respawn.
+    /// </summary>
+    [Fact]
+    public void RePlayAtOnceDropsTheOldGamesPendingRespawn()
+    {
+        var session = Launch.First();
+        session.Play("click PlayerMulti", "wait 1.5");
+        for (int death = 1; death <= 4; death++)
+        {
+            Side("Left").TakeDamage(BodyType.Head);
+            session.Play("wait 3.1");
+        }
+        Side("Right").TakeDamage(BodyType.Head);
+        session.Play("wait 1.3");
+        Side("Left").TakeDamage(BodyType.Head);
+        session.Play("click RePlay", "wait 3.5");
+
+        Assert.Single(Object.FindObjectsOfType<RightPlayer>());
+        Assert.Single(Object.FindObjectsOfType<LeftPlayer>());
     }
 }

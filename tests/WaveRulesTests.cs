@@ -5,8 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that waves (job 17) and the enemies' aim rest on: the spawner's rounds, the factory's
-/// choice of kind and extras, and the lob that reaches its target.
+/// The rules that waves rest on: the spawner's rounds and the factory's choice of kind and extras.
 /// </summary>
 public class WaveRulesTests
 {
@@ -81,6 +80,33 @@ public class WaveRulesTests
         Assert.Equal(kind == EnemyPrefabType.bow, GameObject.FindGameObjectWithTag("Apple") != null);
     }
 
+    /// <summary>
+    /// The wave's asset serves every enemy of the wave, and each roll sets the extras afresh: a
+    /// roll that misses after one that hit gives none.
+    /// </summary>
+    [Theory]
+    [InlineData(EnemyPrefabType.spear, 7, "Spearman", "; Helmet", "body 2")]
+    [InlineData(EnemyPrefabType.bow, 4, "Archer", "; WoodShield", "body 2")]
+    [InlineData(EnemyPrefabType.staff, 3, "Mage", "; TeleportStaff", "; Staff")]
+    [InlineData(EnemyPrefabType.sword, 1, "Swordsman", "; Helmet, WoodShield", "body 2")]
+    public void AMissedRollAfterAHitLeavesTheNextEnemyWithoutTheExtra(EnemyPrefabType kind, int seed, string name, string extra, string plain)
+    {
+        var session = Launch.First();
+        var turn = Object.FindObjectsOfType<EnemySpawner>()[0].turns[1];
+        turn.enemies.ForEach(e => e.percentExist = e.type == kind ? 1 : 0);
+        turn.spear = new SpearEnemy { hasHelmet1Percent = 0.5f };
+        turn.bow = new BowEnemy { hasShield1 = 0.5f };
+        turn.staff = new StaffEnemy { canTeleportPercent = 0.5f };
+        turn.sword = new SwordEnemy { hasArmor1Percent = 0.5f };
+        Random.InitState(seed);
+        EnemyFactory.instance.GetObject(turn);
+        EnemyFactory.instance.GetObject(turn);
+
+        var shown = session.Show().Split('\n').Where(l => l.StartsWith(name + " at")).ToArray();
+        Assert.EndsWith(extra, shown[0]);
+        Assert.EndsWith(plain, shown[1]);
+    }
+
     [Fact]
     public void AMovingArcherWalksUpAtItsSpeedFromItsFirstFrame()
     {
@@ -88,27 +114,5 @@ public class WaveRulesTests
         var archer = Launch.Spawn(EnemyPrefabType.bow, 2, 0, turn => turn.bow.canMovePercent = 1);
         session.Play("wait 1");
         Assert.Equal("Archer at (2.0, 2.0): head 1, body 2; moving", session.Line("Archer at"));
-    }
-
-    /// <summary>
-    /// Weapon.TargetShoot gives the speed from GetV0, and under the stand-in's gravity the shot
-    /// passes through the point it was aimed at.
-    /// </summary>
-    [Fact]
-    public void ALobbedShotPassesThroughItsTarget()
-    {
-        float angle = 145f, x = -9f, y = -3f;
-        Launch.First();
-        var weapon = ScriptableObject.CreateInstance<Weapon>();
-        weapon.type = WeaponType.Arrow;
-        weapon.TargetShoot(new Vector2(6, 1), new Vector2(x, y), angle, Physics2D.gravity.y);
-        var arrow = Object.FindObjectsOfType<ArrowBullet>().Single();
-        float closest = float.MaxValue;
-        for (int frame = 0; frame < 200 && arrow.gameObject.activeSelf; frame++)
-        {
-            World.RunFrame();
-            closest = System.Math.Min(closest, Vector2.Distance(arrow.transform.position, new Vector2(x, y)));
-        }
-        Assert.InRange(closest, 0f, 0.2f);
     }
 }

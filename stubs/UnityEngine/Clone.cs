@@ -1,5 +1,6 @@
 // Stand-in for Unity's Instantiate: a deep copy of a GameObject's hierarchy with its components and
-// their serialized fields (public or [SerializeField], lists, arrays and [Serializable] classes).
+// their serialized fields (public or [SerializeField], lists and arrays; a [Serializable] class value
+// is shared with the original, as no copied script has one).
 // References to objects inside the copied hierarchy, and click listeners whose target is inside it,
 // point at the copies; references outside it (assets, scene objects) stay.
 using System;
@@ -185,12 +186,6 @@ namespace UnityEngine
                 {
                     copy.Add(CopyValue(item, map));
                 }
-                return copy;
-            }
-            if (!IsSystem(type) && !typeof(Delegate).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false))
-            {
-                object copy = Activator.CreateInstance(type, true);
-                CopyFields(value, copy, map);
                 return copy;
             }
             // Anything else (such as an animator's clip table) is shared with the original.

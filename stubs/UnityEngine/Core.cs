@@ -35,11 +35,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
         public override bool Equals(object other)
         {
             return other is Object o ? this == o : other == null && destroyed;
@@ -63,11 +58,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Cloner.Instantiate(original, null, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Cloner.Instantiate(original, parent, position, rotation);
         }
 
         /// <summary>
@@ -110,37 +100,25 @@ namespace UnityEngine
         [NonSerialized] internal bool activeSelfField = true;
         // The activity last announced to the components (Awake, OnEnable, OnDisable).
         [NonSerialized] internal bool activeAnnounced;
-        [NonSerialized] internal readonly int order;
         [NonSerialized] private Transform transformField;
 
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
-            order = World.Register(this);
-            transformField = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
+            World.Register(this);
+            transformField = new Transform();
             Attach(transformField);
             activeAnnounced = true;
-            foreach (var type in components)
-            {
-                if (!typeof(Transform).IsAssignableFrom(type))
-                {
-                    AddComponent(type);
-                }
-            }
         }
 
         // Used by Instantiate: the copy is announced only once it is complete.
         internal GameObject(string name, bool rect)
         {
             this.name = name;
-            order = World.Register(this);
+            World.Register(this);
             transformField = rect ? new RectTransform() : new Transform();
             Attach(transformField);
         }
@@ -442,7 +420,7 @@ namespace UnityEngine
         [NonSerialized] internal Transform parentField;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 
-        public Vector3 localPosition { get { return localPositionField; } set { localPositionField = value; } }
+        public Vector3 localPosition { set { localPositionField = value; } }
 
         public Quaternion localRotation { get { return localRotationField; } set { localRotationField = value; } }
 
@@ -467,17 +445,17 @@ namespace UnityEngine
             get { return parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField); }
         }
 
-        // Setting right or up turns the object about Z so that the axis points along the value.
+        // Setting right or up turns the object about Z so that the axis points along the value; a
+        // zero vector leaves it unturned.
         public Vector3 right
         {
             get { return rotation * Vector3.right; }
-            set { rotation = Quaternion.Euler(0, 0, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg); }
+            set { rotation = value == Vector3.zero ? Quaternion.identity : Quaternion.Euler(0, 0, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg); }
         }
 
         public Vector3 up
         {
-            get { return rotation * Vector3.up; }
-            set { rotation = Quaternion.Euler(0, 0, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg - 90f); }
+            set { rotation = value == Vector3.zero ? Quaternion.identity : Quaternion.Euler(0, 0, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg - 90f); }
         }
 
         public int childCount { get { return children.Count; } }

@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public static float time { get { return (float)now; } }
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = World.FrameTime;
+        public static float fixedDeltaTime { get; } = World.FrameTime;
         public static int frameCount { get; internal set; }
 
         public static float timeScale
@@ -79,7 +79,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-        static int nextOrder;
 
         public static void RunFrame()
         {
@@ -175,20 +174,6 @@ namespace UnityEngine
             Reset();
         }
 
-        /// <summary>
-        /// The application going to the background (true) or coming back (false).
-        /// </summary>
-        public static void ApplicationPause(bool paused)
-        {
-            foreach (var mb in Scripts())
-            {
-                if (mb.awoken)
-                {
-                    CallMessage(mb, "OnApplicationPause", paused);
-                }
-            }
-        }
-
         static void SendToStarted(string message)
         {
             foreach (var mb in Scripts())
@@ -238,10 +223,9 @@ namespace UnityEngine
             }
         }
 
-        internal static int Register(GameObject go)
+        internal static void Register(GameObject go)
         {
             objects.Add(go);
-            return nextOrder++;
         }
 
         internal static void RegisterComponent(Component c)
@@ -454,7 +438,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Runs the routine to its next yield: null waits a frame, WaitForSeconds waits in scaled
-        /// time, and a Coroutine or IEnumerator waits until that routine ends.
+        /// time, and a Coroutine waits until that routine ends.
         /// </summary>
         static void Advance(Coroutine c)
         {
@@ -489,11 +473,6 @@ namespace UnityEngine
             else if (current is Coroutine child)
             {
                 c.child = child;
-                c.waitsForChild = true;
-            }
-            else if (current is IEnumerator nested)
-            {
-                c.child = StartCoroutine(c.owner, nested);
                 c.waitsForChild = true;
             }
         }

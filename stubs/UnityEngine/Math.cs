@@ -36,7 +36,6 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 
         // Approximate equality: squared length of the difference below 1e-10.
@@ -124,10 +123,8 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
         // Approximate equality: squared length of the difference below 1e-10.
         public static bool operator ==(Vector3 a, Vector3 b)
@@ -199,22 +196,6 @@ namespace UnityEngine
             }
         }
 
-        // Only turns about Z are made here, so the angles are (0, 0, z) with z in [0, 360).
-        public Vector3 eulerAngles
-        {
-            get { return new Vector3(0f, 0f, NormalizeAngle((float)(2.0 * Math.Atan2(z, w) * 180.0 / Math.PI))); }
-        }
-
-        private static float NormalizeAngle(float a)
-        {
-            a %= 360f;
-            if (a < 0f)
-            {
-                a += 360f;
-            }
-            return a >= 360f ? 0f : a;
-        }
-
         // Clamped component-wise lerp along the shorter way, then normalised.
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
@@ -254,11 +235,6 @@ namespace UnityEngine
             Vector3 u = new Vector3(q.x, q.y, q.z);
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 

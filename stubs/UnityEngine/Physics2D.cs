@@ -10,8 +10,7 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic,
-        Kinematic,
-        Static
+        Kinematic
     }
 
     public sealed class Rigidbody2D : Component
@@ -29,11 +28,10 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The body's angle about Z in degrees, read from and written to its transform.
+        /// The body's angle about Z in degrees, written to its transform.
         /// </summary>
         public float rotation
         {
-            get { return transform.rotation.eulerAngles.z; }
             set { transform.rotation = Quaternion.Euler(0, 0, value); }
         }
 
@@ -198,7 +196,7 @@ namespace UnityEngine
             var colliders = new List<Collider2D>();
             foreach (var c in World.LiveComponents())
             {
-                if (c is Rigidbody2D rb && rb.gameObject.activeInHierarchy && rb.bodyType != RigidbodyType2D.Static)
+                if (c is Rigidbody2D rb && rb.gameObject.activeInHierarchy)
                 {
                     // Exact for a constant gravity, so a lobbed shot lands where it was aimed.
                     Vector2 acceleration = rb.bodyType == RigidbodyType2D.Dynamic ? gravity * rb.gravityScale : Vector2.zero;
@@ -317,11 +315,6 @@ namespace UnityEngine
         public static int NameToLayer(string layerName)
         {
             return Array.IndexOf(names, layerName);
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < names.Length ? names[layer] ?? string.Empty : string.Empty;
         }
     }
 }

@@ -31,12 +31,6 @@ namespace UnityEngine
     {
         private Vector3[] positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get { return positions.Length; }
-            set { Array.Resize(ref positions, value); }
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             positions[index] = position;
@@ -50,41 +44,22 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        [NonSerialized] private bool playing;
-
-        public bool isPlaying { get { return playing; } }
-
         /// <summary>
-        /// Not Unity API: how many times Play was called, so that a played effect can be seen.
+        /// Nothing is drawn, so playing has no effect.
         /// </summary>
-        [NonSerialized] public int playCount;
-
         public void Play()
         {
-            playing = true;
-            playCount++;
-        }
-
-        public void Stop()
-        {
-            playing = false;
-        }
-
-        internal override void OnEngineDisable()
-        {
-            playing = false;
         }
     }
 
     /// <summary>
-    /// Triggers and bools are kept; a trigger given a clip with AddEvent plays it: each event's
+    /// Triggers are kept; a trigger given a clip with AddEvent plays it: each event's
     /// method is sent to the object when the clip reaches its time, while the animator stays
     /// enabled and active, as animation events are.
     /// </summary>
     public sealed class Animator : Behaviour
     {
         private Dictionary<string, List<KeyValuePair<float, string>>> clips = new Dictionary<string, List<KeyValuePair<float, string>>>();
-        [NonSerialized] private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         [NonSerialized] private string playing;
         [NonSerialized] private float clipTime;
         [NonSerialized] private int nextEvent;
@@ -119,14 +94,11 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Bools are not kept, since no script reads them back.
+        /// </summary>
         public void SetBool(string name, bool value)
         {
-            bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out var value) && value;
         }
 
         internal override void OnEngineDisable()
@@ -175,14 +147,8 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
 
         [NonSerialized] private double playingUntil = -1;
-
-        /// <summary>
-        /// Not Unity API: the clip this source played last.
-        /// </summary>
-        [NonSerialized] public AudioClip lastPlayed;
 
         public bool isPlaying { get { return Time.now < playingUntil; } }
 
@@ -192,22 +158,15 @@ namespace UnityEngine
             {
                 return;
             }
-            lastPlayed = clip;
             playingUntil = loop ? double.PositiveInfinity : Time.now + clip.length;
         }
 
         public void PlayOneShot(AudioClip clip)
         {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
             if (clip == null)
             {
                 return;
             }
-            lastPlayed = clip;
             playingUntil = Math.Max(playingUntil, Time.now + clip.length);
         }
 
@@ -228,7 +187,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         /// <summary>
         /// The first enabled, active camera tagged MainCamera.
@@ -271,14 +229,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     /// <summary>

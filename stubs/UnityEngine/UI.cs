@@ -67,15 +67,13 @@ namespace UnityEngine.UI
         }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        [SerializeField] private Image targetImage;
 
         /// <summary>
-        /// The Image on the button's own object unless another was given.
+        /// The Image on the button's own object.
         /// </summary>
         public Image image
         {
-            get { return targetImage != null ? targetImage : GetComponent<Image>(); }
-            set { targetImage = value; }
+            get { return GetComponent<Image>(); }
         }
     }
 }
