@@ -4,8 +4,8 @@ using Xunit;
 
 /// <summary>
 /// The rules that a thrown spear's hits rest on: each spear type against an enemy and against
-/// armour, the coins, a blast, and the damage by part. Enemies are
-/// built by EnemyFactory and stand still within reach of the player in the scene.
+/// armour, the coins, a blast, and the damage by part. Enemies are built by EnemyFactory and stand
+/// still within reach of the player in the scene.
 /// </summary>
 public class HitRulesTests
 {
@@ -173,10 +173,8 @@ public class HitRulesTests
                 return Launch.Spawn(EnemyPrefabType.spear, -2, 0, t => t.spear.hasHelmet1Percent = 1);
             case "GoldHelmet":
                 return Launch.Spawn(EnemyPrefabType.spear, -2, 0, t => t.spear.hasHelmet2Percent = 1);
-            case "EnergySphere":
-                return Launch.Spawn(EnemyPrefabType.staff, -2, 0, t => t.staff.hasShieldPercent = 1);
             default:
-                return Launch.Spawn(EnemyPrefabType.sword, -2, 0, t => t.sword.hasArmor2Percent = 1);
+                return Launch.Spawn(EnemyPrefabType.staff, -2, 0, t => t.staff.hasShieldPercent = 1);
         }
     }
 
