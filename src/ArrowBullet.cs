@@ -84,7 +84,7 @@ public class ArrowBullet : Bullet
                     Rigidbody2D rb = player.gameObject.GetComponent<Rigidbody2D>();
                     rb.isKinematic = false;
                     rb.gravityScale = 0;
-                    rb.AddForceAtPosition(effectPoint.position, new Vector2(4, 0.4f) * Random.Range(100, 200));
+                    rb.AddForceAtPosition(new Vector2(4, 0.4f) * Random.Range(100, 200), effectPoint.position);
 
                 }
                 else
@@ -102,7 +102,7 @@ public class ArrowBullet : Bullet
                 Rigidbody2D rb = player.gameObject.GetComponent<Rigidbody2D>();
                 rb.isKinematic = false;
                 rb.gravityScale = 0;
-                rb.AddForceAtPosition(effectPoint.position, new Vector2(4, 0.4f) * Random.Range(50, 100));
+                rb.AddForceAtPosition(new Vector2(4, 0.4f) * Random.Range(50, 100), effectPoint.position);
                 col.enabled = false;
         
             }
@@ -124,7 +124,7 @@ public class ArrowBullet : Bullet
                         Rigidbody2D rb = enemy.gameObject.GetComponent<Rigidbody2D>();
                         rb.isKinematic = false;
                         rb.gravityScale = 0;
-                        rb.AddForceAtPosition(effectPoint.position, new Vector2(4, 0.4f) * Random.Range(100, 200));
+                        rb.AddForceAtPosition(new Vector2(4, 0.4f) * Random.Range(100, 200), effectPoint.position);
                     }
 
                 }
@@ -137,7 +137,7 @@ public class ArrowBullet : Bullet
                     Rigidbody2D rb = enemy.gameObject.GetComponent<Rigidbody2D>();
                     rb.isKinematic = false;
                     rb.gravityScale = 0;
-                    rb.AddForceAtPosition(effectPoint.position, new Vector2(4, 0.4f) * Random.Range(50, 100));
+                    rb.AddForceAtPosition(new Vector2(4, 0.4f) * Random.Range(50, 100), effectPoint.position);
                     col.enabled = false;
                 }
 

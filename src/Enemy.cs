@@ -127,9 +127,7 @@ public class Enemy : Entity
     {
         if (!isDeath)
         {
-            // Leg hits from other enemies go to the head damage path and head hits go to the leg
-            // path.
-            base.DamageHead();
+            base.DamageLeg();
         }
     }
 
@@ -137,7 +135,7 @@ public class Enemy : Entity
     {
         if (!isDeath)
         {
-            base.DamageLeg();
+            base.DamageHead();
         }
     }
 

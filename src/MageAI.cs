@@ -87,17 +87,23 @@ public class MageAI : MonoBehaviour, IEnemy
         if(!isCanTeleport && !isHasShield && !isTwoBall)
         {
             staffs[0].SetActive(true);
+            staffs[1].SetActive(false);
+            staffs[2].SetActive(false);
+            staffs[3].SetActive(false);
         }
         else if (isCanTeleport)
         {
             staffs[0].SetActive(false);
             staffs[1].SetActive(true);
+            staffs[2].SetActive(false);
+            staffs[3].SetActive(false);
         }
         else if (isHasShield)
         {
             staffs[0].SetActive(false);
             staffs[1].SetActive(false);
             staffs[2].SetActive(true);
+            staffs[3].SetActive(false);
         }
         else
         {

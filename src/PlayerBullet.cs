@@ -357,16 +357,15 @@ public class PlayerBullet : Bullet
     }
 
     /// <summary>
-    /// Knocks the body back: gravity off, with a force scaled by a random 100 to 199. The first
-    /// argument given to AddForceAtPosition is effectPoint.position and the second is the scaled
-    /// vector.
+    /// Knocks the body back: gravity off, with a force scaled by a random 100 to 199, applied at
+    /// the spear tip.
     /// </summary>
     private void OnEntityDead(Entity e)
     {
         var r = e.gameObject.GetComponent<Rigidbody2D>();
         r.isKinematic = false;
         r.gravityScale = 0;
-        r.AddForceAtPosition(effectPoint.position, new Vector2(4, 0.4f) * Random.Range(100, 200));
+        r.AddForceAtPosition(new Vector2(4, 0.4f) * Random.Range(100, 200), effectPoint.position);
     }
 
     /// <summary>

@@ -88,7 +88,7 @@ public class PlayerBullet_2P : Bullet
                     r.gravityScale = 0;
                     // The range -100 to 99 can flip the knock-back direction or leave it near
                     // zero.
-                    r.AddForceAtPosition(effectPoint.position, new Vector2(4, 0.4f) * Random.Range(-100, 100));
+                    r.AddForceAtPosition(new Vector2(4, 0.4f) * Random.Range(-100, 100), effectPoint.position);
                 }
             }
             else
@@ -98,7 +98,7 @@ public class PlayerBullet_2P : Bullet
                 var r = e.gameObject.GetComponent<Rigidbody2D>();
                 r.isKinematic = false;
                 r.gravityScale = 0;
-                r.AddForceAtPosition(effectPoint.position, new Vector2(4, 0.4f) * Random.Range(50, 100));
+                r.AddForceAtPosition(new Vector2(4, 0.4f) * Random.Range(50, 100), effectPoint.position);
                 col.enabled = false;
             }
         }

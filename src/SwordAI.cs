@@ -229,6 +229,7 @@ public class SwordAI : MonoBehaviour, IEnemy
                     isIdle = true;
                     anim.SetBool(animWalk, false);
                     Attack();
+                    timeToAttackCount = timeToAttack;
                 }
             }
             else
@@ -245,6 +246,7 @@ public class SwordAI : MonoBehaviour, IEnemy
                     isIdle = true;
                     anim.SetBool(animWalk, false);
                     Attack();
+                    timeToAttackCount = timeToAttack;
                 }
             }
         }

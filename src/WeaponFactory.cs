@@ -27,6 +27,11 @@ public class WeaponFactory : MonoBehaviour, IFactory<WeaponType>
     /// </summary>
     bool check;
 
+    /// <summary>
+    /// Each object's pending return, stopped when a new shot takes the object before it runs.
+    /// </summary>
+    Dictionary<GameObject, Coroutine> returns = new Dictionary<GameObject, Coroutine>();
+
     #endregion
 
     #region Awake
@@ -117,6 +122,10 @@ public class WeaponFactory : MonoBehaviour, IFactory<WeaponType>
             if (obj != null && !obj.activeInHierarchy)
             {
                 result = obj;
+                if (returns.TryGetValue(result, out Coroutine pending) && pending != null)
+                {
+                    StopCoroutine(pending);
+                }
 
                 var physic = result.GetComponent<Rigidbody2D>();
                 if (physic == null)
@@ -151,13 +160,14 @@ public class WeaponFactory : MonoBehaviour, IFactory<WeaponType>
     }
 
     /// <summary>
-    /// Deactivates obj after time seconds and parks it under this factory at the origin.
+    /// Deactivates obj after time seconds and parks it under this factory at the origin, unless a
+    /// new shot takes it from the pool first.
     /// </summary>
     public void ReturnPool(GameObject obj, float time)
     {
         if (obj != null && !check)
         {
-            StartCoroutine(Return(obj, time));
+            returns[obj] = StartCoroutine(Return(obj, time));
         }
     }
 

@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules under the enemies' attacks: the roll's bands, the interval, ice and the player's
-/// helmets.
+/// The rules under the enemies' attacks: the roll's bands, the interval, ice, the player's
+/// helmets and the pool their shots come from.
 /// </summary>
 public class EnemyRulesTests
 {
@@ -177,5 +177,26 @@ public class EnemyRulesTests
         Assert.Same(knife, Object.FindObjectsOfType<KnifeBullet>().Single());
         session.Play("wait 0.3");
         Assert.Equal(-3.6f, knife.transform.position.y, 2);
+    }
+
+    /// <summary>
+    /// A projectile that ends goes back to the pool; taken out again in that same frame, it keeps
+    /// its new flight.
+    /// </summary>
+    [Fact]
+    public void AnArrowShotAgainInTheFrameItEndedKeepsFlying()
+    {
+        var session = Launch.First();
+        var weapon = ScriptableObject.CreateInstance<Weapon>();
+        weapon.type = WeaponType.Arrow;
+        session.Play("click PlayerOne");
+        weapon.StraightShoot(new Vector2(-1, 6), new Vector2(-13, 6));
+        var arrow = WeaponFactory.instance.poolers[WeaponType.Arrow].Single();
+        arrow.SetActive(false);
+        weapon.StraightShoot(new Vector2(-1, 6), new Vector2(-13, 6));
+        session.Play("wait 0.1");
+
+        Assert.True(arrow.activeSelf);
+        Assert.Equal(-3f, arrow.transform.position.x, 1);
     }
 }

@@ -4,8 +4,8 @@ using Xunit;
 
 /// <summary>
 /// The rules that a thrown spear's hits rest on: each spear type against an enemy and against
-/// armour, the coins, a blast, and the damage by part. Enemies are built by EnemyFactory and stand
-/// still within reach of the player in the scene.
+/// armour, the coins, a blast, the knock-back of a kill and the damage by part. Enemies are built
+/// by EnemyFactory and stand still within reach of the player in the scene.
 /// </summary>
 public class HitRulesTests
 {
@@ -138,6 +138,37 @@ public class HitRulesTests
         session.Play(Launch.Throw(archer.Part("Body")), "wait 0.8");
 
         Assert.Contains("== HUD\n  Score: 2\n  Coins: 1\n", session.Show());
+    }
+
+    /// <summary>
+    /// An arrow or a two-player spear that kills a body, or strikes one already dead, knocks it
+    /// away, be it the player or an enemy.
+    /// </summary>
+    [Theory]
+    [InlineData(WeaponType.Arrow, false, false)]
+    [InlineData(WeaponType.Arrow, false, true)]
+    [InlineData(WeaponType.Arrow, true, false)]
+    [InlineData(WeaponType.Arrow, true, true)]
+    [InlineData(WeaponType.PlayerSpear2P, true, false)]
+    [InlineData(WeaponType.PlayerSpear2P, true, true)]
+    public void AKillOrAHitOnTheCorpseKnocksTheBodyAway(WeaponType shot, bool enemy, bool dead)
+    {
+        var session = Launch.First();
+        session.Play("click PlayerOne");
+        Object.FindObjectsOfType<EnemySpawner>()[0].StopAllCoroutines();
+        Entity body = enemy ? Launch.Spawn(EnemyPrefabType.bow, -2, 0).GetComponent<Enemy>() : Player.ins;
+        if (dead)
+            body.TakeDamage(BodyType.Head);
+        var weapon = ScriptableObject.CreateInstance<Weapon>();
+        weapon.type = shot;
+        var from = new GameObject("From").transform;
+        from.position = body.gameObject.Part(enemy ? "Body" : "Head") + new Vector3(3, 0);
+        float x = body.transform.position.x;
+        weapon.NormalShoot(from, Vector2.right, 1500);
+        session.Play("wait 0.5");
+
+        Assert.True(body.isDeath);
+        Assert.InRange(System.Math.Abs(body.transform.position.x - x), 1f, 20f);
     }
 
     /// <summary>

@@ -42,10 +42,13 @@ public class OnePlayerTests
     {
         var session = Launch.First();
         session.Play("seed 1", "click PlayerOne", "wait 1.5");
-        string shown = session.Play(Launch.Throw(Launch.Enemy().Part("Head")), "wait 0.8", "show");
+        var archer = Launch.Enemy().transform;
+        float x = archer.position.x;
+        string shown = session.Play(Launch.Throw(archer.gameObject.Part("Head")), "wait 0.8", "show");
 
         Assert.Contains("Score: 1\n  Coins: 4\n  FlyText:  + 4", shown);
         Assert.Contains("head 0, body 2, dead", shown);
+        Assert.True(archer.position.x > x + 1);
         Assert.Contains("PlayerSpear at", shown);
         Assert.Contains("in Archer's Head", shown);
         Assert.Equal(1, PlayerPrefs.GetInt("Head Shot"));
