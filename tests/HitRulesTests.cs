@@ -159,12 +159,8 @@ public class HitRulesTests
         Entity body = enemy ? Launch.Spawn(EnemyPrefabType.bow, -2, 0).GetComponent<Enemy>() : Player.ins;
         if (dead)
             body.TakeDamage(BodyType.Head);
-        var weapon = ScriptableObject.CreateInstance<Weapon>();
-        weapon.type = shot;
-        var from = new GameObject("From").transform;
-        from.position = body.gameObject.Part(enemy ? "Body" : "Head") + new Vector3(3, 0);
         float x = body.transform.position.x;
-        weapon.NormalShoot(from, Vector2.right, 1500);
+        Launch.Shoot(shot, body.gameObject.Part(enemy ? "Body" : "Head") + new Vector3(3, 0), new Vector2(-1, 0));
         session.Play("wait 0.5");
 
         Assert.True(body.isDeath);

@@ -77,6 +77,19 @@ static class Launch
     }
 
     /// <summary>
+    /// A projectile of this type from this point, thrown with the players' force along this
+    /// direction.
+    /// </summary>
+    public static void Shoot(WeaponType type, Vector2 from, Vector2 direction)
+    {
+        var weapon = ScriptableObject.CreateInstance<Weapon>();
+        weapon.type = type;
+        var point = new GameObject("From").transform;
+        point.position = from;
+        weapon.NormalShoot(point, -direction, 1500);
+    }
+
+    /// <summary>
     /// Where a part (Head, Body or Leg) of an enemy or the player stands.
     /// </summary>
     public static Vector3 Part(this GameObject who, string layer)

@@ -18,18 +18,6 @@ public class TwoPlayerTests
         return (int)typeof(GameController).GetField(side.ToLower() + "PlayerHealth", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameController.ins);
     }
 
-    /// <summary>
-    /// A two-player spear from this point, thrown with the players' force along this direction.
-    /// </summary>
-    static void Spear(Vector2 from, Vector2 direction)
-    {
-        var weapon = ScriptableObject.CreateInstance<Weapon>();
-        weapon.type = WeaponType.PlayerSpear2P;
-        var point = new GameObject("From").transform;
-        point.position = from;
-        weapon.NormalShoot(point, -direction, 1500);
-    }
-
     [Fact]
     public void PlayerMultiPutsBothPlayersOnTheirSidesWithShieldsLivesAndHearts()
     {
@@ -58,7 +46,7 @@ public class TwoPlayerTests
         session.Play("seed 1", "click PlayerMulti");
         var left = Side("Left");
         var right = Side("Right");
-        Spear(right.transform.position + new Vector3(-5, 0.5f), Vector2.right);
+        Launch.Shoot(WeaponType.PlayerSpear2P, right.transform.position + new Vector3(-5, 0.5f), Vector2.right);
         session.Play("wait 0.3");
         Assert.Equal((1, 2), (right.aboveHealth, right.belowHealth));
         Assert.Empty(Object.FindObjectsOfType<PlayerBullet_2P>());
@@ -90,7 +78,7 @@ public class TwoPlayerTests
         for (int heart = 0; heart < 2; heart++)
         {
             EffectFactory.instance.GetObjectInPos(EffectPrefabType.Heart, new Vector3(0, 4));
-            Spear(new Vector2(-3 * direction, 4), new Vector2(direction, 0));
+            Launch.Shoot(WeaponType.PlayerSpear2P, new Vector2(-3 * direction, 4), new Vector2(direction, 0));
             session.Play("wait 0.3");
             Assert.Empty(Object.FindObjectsOfType<Item>());
         }
