@@ -205,7 +205,7 @@ public class ItemShop : MonoBehaviour
                         PlayerState.ins.SetCurSpearIndex(index);
                         WeaponManager.ins.SetSpear(index);
                         ShopController.ins.SpearChange();
-                        EventDispatcherExtension.PostEvent(this, EventID.OnSpearChange);
+                        this.PostEvent(EventID.OnSpearChange);
                     }
                     break;
                 // Best score is a threshold, not a cost: nothing is taken from it.
@@ -229,7 +229,7 @@ public class ItemShop : MonoBehaviour
                         PlayerState.ins.SetCurSpearIndex(index);
                         WeaponManager.ins.SetSpear(index);
                         ShopController.ins.SpearChange();
-                        EventDispatcherExtension.PostEvent(this, EventID.OnSpearChange);
+                        this.PostEvent(EventID.OnSpearChange);
                     }
                     break;
                 case CostType.Apple:
@@ -255,7 +255,7 @@ public class ItemShop : MonoBehaviour
                         PlayerState.ins.SetCurSpearIndex(index);
                         WeaponManager.ins.SetSpear(index);
                         ShopController.ins.SpearChange();
-                        EventDispatcherExtension.PostEvent(this, EventID.OnSpearChange);
+                        this.PostEvent(EventID.OnSpearChange);
                     }
                     break;
                 case CostType.WatchVideo:
@@ -281,7 +281,7 @@ public class ItemShop : MonoBehaviour
                         PlayerState.ins.SetCurSpearIndex(index);
                         WeaponManager.ins.SetSpear(index);
                         ShopController.ins.SpearChange();
-                        EventDispatcherExtension.PostEvent(this, EventID.OnSpearChange);
+                        this.PostEvent(EventID.OnSpearChange);
                     }
                     else
                     {
@@ -321,7 +321,7 @@ public class ItemShop : MonoBehaviour
                         PlayerState.ins.SetCurSpearIndex(index);
                         WeaponManager.ins.SetSpear(index);
                         ShopController.ins.SpearChange();
-                        EventDispatcherExtension.PostEvent(this, EventID.OnSpearChange);
+                        this.PostEvent(EventID.OnSpearChange);
                     }
                     break;
             }
@@ -345,7 +345,7 @@ public class ItemShop : MonoBehaviour
             state.SetCurSpearIndex(index);
             WeaponManager.ins.SetSpear(index);
             ShopController.ins.SpearChange();
-            EventDispatcherExtension.PostEvent(this, EventID.OnSpearChange);
+            this.PostEvent(EventID.OnSpearChange);
         }
     }
 
@@ -382,7 +382,7 @@ public class ItemShop : MonoBehaviour
                         PlayerState.ins.UpdateHelmetData(data);
                         PlayerState.ins.SetCurHelmetIndex(index);
                         ShopController.ins.HelmetChange();
-                        EventDispatcherExtension.PostEvent(this, EventID.OnHelmetChange);
+                        this.PostEvent(EventID.OnHelmetChange);
                     }
                     break;
                 case CostType.BestScore:
@@ -405,7 +405,7 @@ public class ItemShop : MonoBehaviour
                         PlayerState.ins.UpdateHelmetData(data);
                         PlayerState.ins.SetCurHelmetIndex(index);
                         ShopController.ins.HelmetChange();
-                        EventDispatcherExtension.PostEvent(this, EventID.OnHelmetChange);
+                        this.PostEvent(EventID.OnHelmetChange);
                     }
                     break;
                 case CostType.Apple:
@@ -431,7 +431,7 @@ public class ItemShop : MonoBehaviour
                         PlayerState.ins.UpdateHelmetData(data);
                         PlayerState.ins.SetCurHelmetIndex(index);
                         ShopController.ins.HelmetChange();
-                        EventDispatcherExtension.PostEvent(this, EventID.OnHelmetChange);
+                        this.PostEvent(EventID.OnHelmetChange);
                     }
                     break;
                 case CostType.WatchVideo:
@@ -455,7 +455,7 @@ public class ItemShop : MonoBehaviour
                         PlayerState.ins.UpdateHelmetData(data);
                         PlayerState.ins.SetCurHelmetIndex(index);
                         ShopController.ins.HelmetChange();
-                        EventDispatcherExtension.PostEvent(this, EventID.OnHelmetChange);
+                        this.PostEvent(EventID.OnHelmetChange);
                     }
                     else
                     {
@@ -494,7 +494,7 @@ public class ItemShop : MonoBehaviour
                         PlayerState.ins.UpdateHelmetData(data);
                         PlayerState.ins.SetCurHelmetIndex(index);
                         ShopController.ins.HelmetChange();
-                        EventDispatcherExtension.PostEvent(this, EventID.OnHelmetChange);
+                        this.PostEvent(EventID.OnHelmetChange);
                     }
                     break;
             }
@@ -518,7 +518,7 @@ public class ItemShop : MonoBehaviour
             state.UpdateHelmetData(data);
             state.SetCurHelmetIndex(index);
             ShopController.ins.HelmetChange();
-            EventDispatcherExtension.PostEvent(this, EventID.OnHelmetChange);
+            this.PostEvent(EventID.OnHelmetChange);
         }
     }
 
@@ -551,7 +551,7 @@ public class ItemShop : MonoBehaviour
                 state.SetCurBoosterIndex(index);
                 WeaponManager.ins.SetBooster(index);
                 ShopController.ins.BoosterChange();
-                EventDispatcherExtension.PostEvent(this, EventID.OnBoosterChange);
+                this.PostEvent(EventID.OnBoosterChange);
             }
         }
         else if (this.itemState == ItemState.Unlock)
@@ -572,7 +572,7 @@ public class ItemShop : MonoBehaviour
             state.SetCurBoosterIndex(index);
             WeaponManager.ins.SetBooster(index);
             ShopController.ins.BoosterChange();
-            EventDispatcherExtension.PostEvent(this, EventID.OnBoosterChange);
+            this.PostEvent(EventID.OnBoosterChange);
         }
     }
 }

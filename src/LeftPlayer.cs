@@ -1,3 +1,4 @@
+using DemoObserver;
 using UnityEngine;
 
 public class LeftPlayer : Entity
@@ -20,7 +21,7 @@ public class LeftPlayer : Entity
         p_Controller.SetTip(false);
         p_Controller.enabled = false;
 
-        DemoObserver.EventDispatcherExtension.PostEvent(this , EventID.OnLeftPlayerDied);
+        this.PostEvent(EventID.OnLeftPlayerDied);
 
         base.Dead();
     }

@@ -1,3 +1,4 @@
+using DemoObserver;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,34 +34,34 @@ public class LoseManager : MonoBehaviour
     public GameObject bestAnim;
     void Start()
     {
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnEnemyDead, (System.Action<object>)((object param) =>
+        this.RegisterListener(EventID.OnEnemyDead, (param) =>
         {
             OnEnemyDead();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnPlayerShoot, (System.Action<object>)((object param) =>
+        });
+        this.RegisterListener(EventID.OnPlayerShoot, (param) =>
         {
             OnPlayerShoot();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnHeadShot, (System.Action<object>)((object param) =>
+        });
+        this.RegisterListener(EventID.OnHeadShot, (param) =>
         {
             OnHeadShot();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnBulletHit, (System.Action<object>)((object param) =>
+        });
+        this.RegisterListener(EventID.OnBulletHit, (param) =>
         {
             OnBulletHit();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnHitApple, (System.Action<object>)((object param) =>
+        });
+        this.RegisterListener(EventID.OnHitApple, (param) =>
         {
             OnHitApple();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnLose, (System.Action<object>)((object param) =>
+        });
+        this.RegisterListener(EventID.OnLose, (param) =>
         {
             OnLose();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnLoadNewGame, (System.Action<object>)((object param) =>
+        });
+        this.RegisterListener(EventID.OnLoadNewGame, (param) =>
         {
             OnLoadNewGame();
-        }));
+        });
         // Read once here; OnLose keeps the field in step after each new record, so it is not
         // reloaded per run.
         bestScore = PlayerState.ins.GetBestScore();
@@ -215,11 +216,11 @@ public class LoseManager : MonoBehaviour
     public void NewGame()
     {
         Time.timeScale = 1f;
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnLoadNewGame);
+        this.PostEvent(EventID.OnLoadNewGame);
     }
     public void BackHome()
     {
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnLoadMainMenu);
+        this.PostEvent(EventID.OnLoadMainMenu);
     }
     public void Rate()
     {

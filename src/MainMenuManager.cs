@@ -1,3 +1,4 @@
+using DemoObserver;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -40,10 +41,10 @@ public class MainMenuManager : MonoBehaviour
         appleText.text = apple + "";
         headShotText.text = headShot + "";
 
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnLoadMainMenu, (System.Action<object>)((object _) =>
+        this.RegisterListener(EventID.OnLoadMainMenu, (_) =>
         {
             LoadMainMenu();
-        }));
+        });
     }
 
     /// <summary>
@@ -85,22 +86,22 @@ public class MainMenuManager : MonoBehaviour
     }
     public void PlayerOne()
     {
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnLoadNewGame);
+        this.PostEvent(EventID.OnLoadNewGame);
     }
     public void PlayerMulti()
     {
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnLoad2Player);
+        this.PostEvent(EventID.OnLoad2Player);
     }
 
     public void Shop()
     {
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.ShowShop);
+        this.PostEvent(EventID.ShowShop);
         shopView.SetActive(true);
         btnGame.SetActive(false);
     }
     public void CloseShopView()
     {
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.CloseShop);
+        this.PostEvent(EventID.CloseShop);
         shopView.SetActive(false);
         btnGame.SetActive(true);
     }

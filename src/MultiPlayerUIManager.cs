@@ -1,3 +1,4 @@
+using DemoObserver;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
@@ -27,22 +28,22 @@ public class MultiPlayerUIManager : MonoBehaviour
     }
     void Start()
     {
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnLoadMainMenu, (System.Action<object>)((object _) =>
+        this.RegisterListener(EventID.OnLoadMainMenu, (_) =>
         {
             OnLoadMainMenu();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnLoad2Player, (System.Action<object>)((object _) =>
+        });
+        this.RegisterListener(EventID.OnLoad2Player, (_) =>
         {
             OnLoad2P();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnLeftPlayerDied, (System.Action<object>)((object _) =>
+        });
+        this.RegisterListener(EventID.OnLeftPlayerDied, (_) =>
         {
             OnLeftPDied();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnRightPlayerDied, (System.Action<object>)((object _) =>
+        });
+        this.RegisterListener(EventID.OnRightPlayerDied, (_) =>
         {
             OnRightDied();
-        }));
+        });
         lastTime = Time.time;
     }
 
@@ -103,7 +104,7 @@ public class MultiPlayerUIManager : MonoBehaviour
             textWin.text = "Player 1 Win";
             onWinUi.SetActive(true);
         }
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnWin2Player);
+        this.PostEvent(EventID.OnWin2Player);
         // The counter lives in PlayerState, shared with other modes; an interstitial shows on
         // counts 1, 4, 7 and so on.
         PlayerState.showFullCount++;
@@ -138,7 +139,7 @@ public class MultiPlayerUIManager : MonoBehaviour
     {
         onWinUi.SetActive(false);
         onPauseUI.SetActive(false);
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnLoad2Player);
+        this.PostEvent(EventID.OnLoad2Player);
     }
 
     public void Pause()

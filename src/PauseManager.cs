@@ -1,3 +1,4 @@
+using DemoObserver;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -96,12 +97,12 @@ public class PauseManager : MonoBehaviour
     public void Replay()
     {
         Time.timeScale = 1f;
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnLoadNewGame);
+        this.PostEvent(EventID.OnLoadNewGame);
     }
     public void BackMainMenu()
     {
         Time.timeScale = 1f;
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnLoadMainMenu);
+        this.PostEvent(EventID.OnLoadMainMenu);
     }
 
 }

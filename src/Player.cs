@@ -1,3 +1,4 @@
+using DemoObserver;
 using System;
 using UnityEngine;
 
@@ -44,7 +45,7 @@ public class Player : Entity
 
         Invoke("SetRigid", Time.deltaTime * 2);
 
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnPlayerDead);
+        this.PostEvent(EventID.OnPlayerDead);
 
         // Listeners are cleared in OnDisable, so subscribers must register again each time the
         // player is enabled.

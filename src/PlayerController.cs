@@ -1,3 +1,4 @@
+using DemoObserver;
 using UnityEngine;
 
 public class PlayerController : MonoBehaviour
@@ -210,7 +211,7 @@ public class PlayerController : MonoBehaviour
         // The count goes up before the double-shot check, so the check sees this shot's number.
         Player.ins.shootCount++;
 
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnPlayerShoot);
+        this.PostEvent(EventID.OnPlayerShoot);
 
         if (PlayerState.var_Bullet != PlayerSpearType.Ban2Tia)
         {

@@ -1,3 +1,4 @@
+using DemoObserver;
 using UnityEngine;
 
 public class RightPlayer : Entity
@@ -17,7 +18,7 @@ public class RightPlayer : Entity
 
         Invoke("SetRigid", Time.deltaTime * 2);
 
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnRightPlayerDied);
+        this.PostEvent(EventID.OnRightPlayerDied);
 
         base.Dead();
     }

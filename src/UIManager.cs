@@ -1,3 +1,4 @@
+using DemoObserver;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
@@ -37,26 +38,26 @@ public class UIManager : MonoBehaviour
     void Start()
     {
         scoreText.text = score + "";
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnEnemyDead, (System.Action<object>)((object param) =>
+        this.RegisterListener(EventID.OnEnemyDead, (param) =>
         {
             OnEnemyDead();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnPlayerDead, (System.Action<object>)((object param) =>
+        });
+        this.RegisterListener(EventID.OnPlayerDead, (param) =>
         {
             OnPlayerDead();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnLoadNewGame, (System.Action<object>)((object param) =>
+        });
+        this.RegisterListener(EventID.OnLoadNewGame, (param) =>
         {
             OnLoadNewGame();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnLoadMainMenu, (System.Action<object>)((object param) =>
+        });
+        this.RegisterListener(EventID.OnLoadMainMenu, (param) =>
         {
             OnLoadMenu();
-        }));
-        DemoObserver.EventDispatcherExtension.RegisterListener(this, EventID.OnLoad2Player, (System.Action<object>)((object _) =>
+        });
+        this.RegisterListener(EventID.OnLoad2Player, (_) =>
         {
             OnLoad2P();
-        }));
+        });
 
         player_Coin = PlayerState.ins.GetCoin();
 
@@ -132,7 +133,7 @@ public class UIManager : MonoBehaviour
 
         // Posted after the UI switch; LoseManager handles OnLose by rolling the reward and filling
         // in the stats.
-        DemoObserver.EventDispatcherExtension.PostEvent(this, EventID.OnLose);
+        this.PostEvent(EventID.OnLose);
     }
     public void OnPause()
     {
