@@ -58,7 +58,7 @@ public class Bullet : MonoBehaviour
             if (layer == LayerMask.NameToLayer("Head"))
             {
                 e.TakeDamage(BodyType.Head);
-               GameObject headEffect = EffectFactory.instance.GetObjectInPos(EffectPrefabType.HeadShot, effectPoint.position);
+                EffectFactory.instance.GetObjectInPos(EffectPrefabType.HeadShot, effectPoint.position);
             }
             else if (layer == LayerMask.NameToLayer("Body"))
             {

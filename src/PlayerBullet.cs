@@ -326,7 +326,7 @@ public class PlayerBullet : Bullet
     /// </summary>
     private void CreateEffect(EffectPrefabType type)
     {
-        GameObject effect = EffectFactory.instance.GetObjectInPos(type, effectPoint.position);
+        EffectFactory.instance.GetObjectInPos(type, effectPoint.position);
     }
 
     private void PhiChetGiaoVaCungArmor(Collider2D collision)
@@ -435,7 +435,7 @@ public class PlayerBullet : Bullet
         {
             PlayerState.head_Combo++;
             e.TakeDamage(BodyType.Head);
-            GameObject effect = EffectFactory.instance.GetObjectInPos(EffectPrefabType.HeadShot, effectPoint.position);
+            EffectFactory.instance.GetObjectInPos(EffectPrefabType.HeadShot, effectPoint.position);
         }
         else if (col.gameObject.layer == LayerMask.NameToLayer("Body"))
         {
@@ -469,7 +469,7 @@ public class PlayerBullet : Bullet
             PlayerState.hit_Combo++;
             PlayerState.head_Combo++;
             e.TakeDamage(BodyType.Head);
-            GameObject effect = EffectFactory.instance.GetObjectInPos(EffectPrefabType.HeadShot, effectPoint.position);
+            EffectFactory.instance.GetObjectInPos(EffectPrefabType.HeadShot, effectPoint.position);
         }
         else if (col.gameObject.layer == LayerMask.NameToLayer("Body"))
         {

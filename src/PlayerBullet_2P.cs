@@ -75,8 +75,6 @@ public class PlayerBullet_2P : Bullet
             if (!e.isDeath)
             {
                 transform.SetParent(collision.transform);
-                // The velocity is captured before the rigidbody is destroyed.
-                var v = r2.velocity;
                 Destroy(r2);
                 col.enabled = false;
                 OnCollisonTarget(e, collision.gameObject.layer);
