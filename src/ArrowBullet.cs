@@ -74,7 +74,7 @@ public class ArrowBullet : Bullet
                 transform.SetParent(collision.transform);
                 Destroy(r2);
                 col.enabled = false;
-                OnCollisonTarget(player, collision.gameObject.layer);
+                OnCollisionTarget(player, collision.gameObject.layer);
 
 
                 // Checked again after damage: a kill knocks the body back with a larger force (100

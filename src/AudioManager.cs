@@ -90,9 +90,9 @@ public class AudioManager : MonoBehaviour {
 		return null;
 	}
 
-	public void SetMusic(int sound)
+	public void SetMusic(int music)
 	{
-		if(sound == 1)
+		if(music == 1)
 		{
 			isMusicMute = false;
 			PlayMusic();

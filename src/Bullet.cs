@@ -44,7 +44,7 @@ public class Bullet : MonoBehaviour
 
     }
 
-    protected virtual void OnCollisonTarget(Entity e, int layer)
+    protected virtual void OnCollisionTarget(Entity e, int layer)
     {
         AudioManager.instance.PlayAudio(AudioType.HitHuman);
         if (sr != null)

@@ -38,11 +38,11 @@ public class EffectFactory : MonoBehaviour
         // New game and main menu both just deactivate every pooled effect so they can be reused.
         foreach (var item in poolers.Keys)
         {
-            foreach (var enemy in poolers[item])
+            foreach (var effect in poolers[item])
             {
-                if (enemy != null)
+                if (effect != null)
                 {
-                    enemy.SetActive(false);
+                    effect.SetActive(false);
                 }
             }
         }
@@ -52,11 +52,11 @@ public class EffectFactory : MonoBehaviour
     {
         foreach (var item in poolers.Keys)
         {
-            foreach (var enemy in poolers[item])
+            foreach (var effect in poolers[item])
             {
-                if (enemy != null)
+                if (effect != null)
                 {
-                    enemy.SetActive(false);
+                    effect.SetActive(false);
                 }
             }
         }

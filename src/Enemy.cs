@@ -10,7 +10,7 @@ using DemoObserver;
 public class Enemy : Entity
 {
     public int speed;
-    private bool isHitBuyThunderSpear;
+    private bool isHitByThunderSpear;
     public Behaviour ai;
 
     public DeadController deadController;
@@ -18,7 +18,7 @@ public class Enemy : Entity
     private Action<object> A_OnPlayerDead;
 
     public GameObject exp;
-    private bool isDeadBuyBoom;
+    private bool isDeadByBoom;
 
     IEnemy e;
     
@@ -58,14 +58,14 @@ public class Enemy : Entity
         {
             // For 0.2 s after a hit with this spear, thunder blasts skip this enemy so the spear's
             // own blast does not add a second hit.
-            isHitBuyThunderSpear = true;
+            isHitByThunderSpear = true;
             Invoke("ChangeBool", 0.2f);
         }
     }
 
     void ChangeBool()
     {
-        isHitBuyThunderSpear = false;
+        isHitByThunderSpear = false;
     }
 
     public override void Dead()
@@ -210,14 +210,14 @@ public class Enemy : Entity
     protected override void OnTriggerEnter2D(Collider2D collision)
     {
         base.OnTriggerEnter2D(collision);
-        if (!isDeadBuyBoom && !isDeath && collision.tag.CompareTo("Explosion") == 0)
+        if (!isDeadByBoom && !isDeath && collision.tag.CompareTo("Explosion") == 0)
         {
             // The flag stops a second explosion overlap from killing or paying again; this death
             // always pays 1 coin.
-            isDeadBuyBoom = true;
+            isDeadByBoom = true;
             Dead();
-            GameObject boundary = Instantiate(exp, transform.position, Quaternion.identity);
-            boundary.GetComponent<BodyPart>().SetUpBody();
+            GameObject bodyParts = Instantiate(exp, transform.position, Quaternion.identity);
+            bodyParts.GetComponent<BodyPart>().SetUpBody();
             UIManager.ins.SetCoinText(1);
             gameObject.SetActive(false);
         }
@@ -236,7 +236,7 @@ public class Enemy : Entity
             // once.
             Invoke("ChangeExp", Time.deltaTime);
 
-            if (!isHitBuyThunderSpear)
+            if (!isHitByThunderSpear)
             {
                 GameObject thunder = EffectFactory.instance.GetObjectInPos(EffectPrefabType.Thunder, transform.position);
                 thunder.GetComponent<ParticleSystem>().Play();

@@ -22,7 +22,7 @@ public class EnemySpawner : MonoBehaviour
         this.RegisterListener(EventID.OnEnemyDead, (param) => OnEnemyDead());
         this.RegisterListener(EventID.OnPlayerDead, (param) => OnPlayerDead());
         this.RegisterListener(EventID.OnLoadNewGame, (param) => OnLoadNewGame());
-        this.RegisterListener(EventID.OnLoadMainMenu, (param) => OnLoadMainMeu());
+        this.RegisterListener(EventID.OnLoadMainMenu, (param) => OnLoadMainMenu());
         // Spawn area is the half-extent of the screen in world units minus offset.
         size = Resolution.screenInWorldPoint - offset;
     }
@@ -42,7 +42,7 @@ public class EnemySpawner : MonoBehaviour
         SpawnEnemy();
     }
 
-    void OnLoadMainMeu()
+    void OnLoadMainMenu()
     {
         if (spawn != null)
         {

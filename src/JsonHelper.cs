@@ -15,17 +15,17 @@ public static class JsonHelper
         return wrapper.Items;
     }
 
-    public static string ToJson<T>(List<T> array)
+    public static string ToJson<T>(List<T> list)
     {
         Wrapper<T> wrapper = new Wrapper<T>();
-        wrapper.Items = array;
+        wrapper.Items = list;
         return JsonUtility.ToJson(wrapper);
     }
 
-    public static string ToJson<T>(List<T> array, bool prettyPrint)
+    public static string ToJson<T>(List<T> list, bool prettyPrint)
     {
         Wrapper<T> wrapper = new Wrapper<T>();
-        wrapper.Items = array;
+        wrapper.Items = list;
         return JsonUtility.ToJson(wrapper, prettyPrint);
     }
 

@@ -95,9 +95,9 @@ public class LoseManager : MonoBehaviour
     {
         // Apples are stored as a lifetime total: read, increment and write back, while appleCount
         // only counts this run.
-        int coin = PlayerState.ins.GetApple();
-        coin++;
-        PlayerState.ins.SetApple(coin);
+        int apple = PlayerState.ins.GetApple();
+        apple++;
+        PlayerState.ins.SetApple(apple);
         appleCount++;
     }
     private void OnHeadShot()
@@ -228,14 +228,14 @@ public class LoseManager : MonoBehaviour
     }
     public void LeaderBoard()
     {
-        GameServices.Instance.LogIn(iq);
+        GameServices.Instance.LogIn(CompleteLogIn);
     }
 
     /// <summary>
     /// On success, marks the leaderboard login in PlayerPrefs, submits the stored best score and
     /// then opens the leaderboard UI.
     /// </summary>
-    void iq(bool success)
+    void CompleteLogIn(bool success)
     {
         if (success)
         {

@@ -26,7 +26,7 @@ public class MageAI : MonoBehaviour, IEnemy
     public bool isCanTelePort;
     public bool isHasShield;
     public bool isTwoBall;
-    private Vector3 lastPostion;
+    private Vector3 lastPosition;
     public GameObject shield;
     public float blindTime;
     private float blindTimeCount;
@@ -44,7 +44,7 @@ public class MageAI : MonoBehaviour, IEnemy
     void Start()
     {
         blindTimeCount = 1;
-        lastPostion = transform.position;
+        lastPosition = transform.position;
         anim = GetComponent<Animator>();
         enemy = GetComponent<Enemy>();
         SetUp();
@@ -256,16 +256,16 @@ public class MageAI : MonoBehaviour, IEnemy
         {
             if (blindTimeCount <= 0)
             {
-                GameObject anim = Instantiate(teleportAnim, transform.position, transform.rotation);
-                Destroy(anim, 0.5f);
+                GameObject teleportEffect = Instantiate(teleportAnim, transform.position, transform.rotation);
+                Destroy(teleportEffect, 0.5f);
                 // Teleport alternates between the start position and a new random spot above it.
-                if (transform.position != lastPostion)
+                if (transform.position != lastPosition)
                 {
-                    transform.position = lastPostion;
+                    transform.position = lastPosition;
                 }
                 else
                 {
-                    transform.position = GetNextPostion();
+                    transform.position = GetNextPosition();
                 }
                 blindTimeCount = blindTime;
             }
@@ -281,7 +281,7 @@ public class MageAI : MonoBehaviour, IEnemy
         anim.enabled = false;
     }
 
-    private Vector2 GetNextPostion()
+    private Vector2 GetNextPosition()
     {
         float xValue = Random.Range(0.0f, 3.0f);
         float yValue = Random.Range(5.0f, 6.0f);

@@ -376,7 +376,7 @@ public class PlayerBullet : Bullet
     {
         if (!e.isDeath)
         {
-            OnCollisonTarget(e, collision.gameObject.layer);
+            OnCollisionTarget(e, collision.gameObject.layer);
             if (e.isDeath)
             {
                 OnEntityDead(e);
@@ -395,7 +395,7 @@ public class PlayerBullet : Bullet
     /// Head hits extend both combos, while body and leg hits extend the hit combo and reset the
     /// headshot combo. Any other layer leaves both combos unchanged before the base damage runs.
     /// </summary>
-    protected override void OnCollisonTarget(Entity e, int layer)
+    protected override void OnCollisionTarget(Entity e, int layer)
     {
         AudioManager.instance.PlayAudio(AudioType.HitHuman);
 
@@ -414,11 +414,11 @@ public class PlayerBullet : Bullet
             PlayerState.hit_Combo++;
             PlayerState.head_Combo = 0;
         }
-        base.OnCollisonTarget(e, layer);
+        base.OnCollisionTarget(e, layer);
     }
 
     /// <summary>
-    /// Applies damage by body part without calling the base OnCollisonTarget. A head hit here
+    /// Applies damage by body part without calling the base OnCollisionTarget. A head hit here
     /// raises only head_Combo, not hit_Combo.
     /// </summary>
     private void KillOnOneBullet(Enemy e, Collider2D col)
@@ -518,7 +518,7 @@ public class PlayerBullet : Bullet
     {
         if(!e.isDeath)
         {
-            OnCollisonTarget(e,collision.gameObject.layer);
+            OnCollisionTarget(e,collision.gameObject.layer);
             if (e.isDeath)
             {
                 // The kill counter advances only while belowHealth is under 2. After two such

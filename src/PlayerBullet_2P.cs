@@ -77,7 +77,7 @@ public class PlayerBullet_2P : Bullet
                 transform.SetParent(collision.transform);
                 Destroy(r2);
                 col.enabled = false;
-                OnCollisonTarget(e, collision.gameObject.layer);
+                OnCollisionTarget(e, collision.gameObject.layer);
               
                 if (e.isDeath)
                 {

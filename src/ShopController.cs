@@ -52,7 +52,7 @@ public class ShopController : MonoBehaviour
         spearData = PlayerState.ins.GetSpearData();
         var locks = new List<PlayerSpearData>();
         var unlocks = new List<PlayerSpearData>();
-        PlayerSpearData locks1 = null;
+        PlayerSpearData equipped = null;
         foreach (var item in spearData)
         {
             if (item.state == ItemState.Lock)
@@ -66,15 +66,15 @@ public class ShopController : MonoBehaviour
             else
             {
                 // Any state that is not Lock or Unlock counts as the equipped entry. If none is
-                // equipped, locks1 stays null and the next line throws.
-                locks1 = item;
+                // equipped, this stays null and the next line throws.
+                equipped = item;
             }
         }
 
         GameObject _item = Instantiate(item, transform);
         // item.number is used as the position in both spear.spears and spearData, so both lists
         // must be in number order.
-        _item.GetComponent<ItemShop>().SetSpearUp(spear.spears[locks1.number], spearData[locks1.number]);
+        _item.GetComponent<ItemShop>().SetSpearUp(spear.spears[equipped.number], spearData[equipped.number]);
         items.Add(_item);
         foreach (var item1 in unlocks)
         {
@@ -99,7 +99,7 @@ public class ShopController : MonoBehaviour
         spearData = PlayerState.ins.GetSpearData();
         var locks = new List<PlayerSpearData>();
         var unlocks = new List<PlayerSpearData>();
-        PlayerSpearData locks1 = null;
+        PlayerSpearData equipped = null;
         foreach (var item in spearData)
         {
             if (item.state == ItemState.Lock)
@@ -112,7 +112,7 @@ public class ShopController : MonoBehaviour
             }
             else
             {
-                locks1 = item;
+                equipped = item;
             }
         }
         // With more rows than spears, the extra rows are hidden. Otherwise rows are first added to
@@ -127,7 +127,7 @@ public class ShopController : MonoBehaviour
             // Rows are filled in order by count; the total filled equals the spear count only if
             // exactly one spear is equipped.
             GameObject _item1 = items[count];
-            _item1.GetComponent<ItemShop>().SetSpearUp(spear.spears[locks1.number], spearData[locks1.number]);
+            _item1.GetComponent<ItemShop>().SetSpearUp(spear.spears[equipped.number], spearData[equipped.number]);
             _item1.SetActive(true);
             foreach (var item in unlocks)
             {
@@ -158,7 +158,7 @@ public class ShopController : MonoBehaviour
             }
             int count = 0;
             GameObject _item1 = items[count];
-            _item1.GetComponent<ItemShop>().SetSpearUp(spear.spears[locks1.number], spearData[locks1.number]);
+            _item1.GetComponent<ItemShop>().SetSpearUp(spear.spears[equipped.number], spearData[equipped.number]);
             _item1.SetActive(true);
             foreach (var item in unlocks)
             {
@@ -186,7 +186,7 @@ public class ShopController : MonoBehaviour
         helmetData = PlayerState.ins.GetHelmetData();
         var locks = new List<PlayerHelmetData>();
         var unlocks = new List<PlayerHelmetData>();
-        PlayerHelmetData locks1 = null;
+        PlayerHelmetData equipped = null;
         foreach (var item in helmetData)
         {
             if (item.state == ItemState.Lock)
@@ -199,7 +199,7 @@ public class ShopController : MonoBehaviour
             }
             else
             {
-                locks1 = item;
+                equipped = item;
             }
         }
         if (helmet.hats.Count < items.Count)
@@ -210,7 +210,7 @@ public class ShopController : MonoBehaviour
             }
             int count = 0;
             GameObject _item1 = items[count];
-            _item1.GetComponent<ItemShop>().SetUpHelmet(helmet.hats[locks1.number], helmetData[locks1.number]);
+            _item1.GetComponent<ItemShop>().SetUpHelmet(helmet.hats[equipped.number], helmetData[equipped.number]);
             _item1.SetActive(true);
             foreach (var item in unlocks)
             {
@@ -240,7 +240,7 @@ public class ShopController : MonoBehaviour
             }
             int count = 0;
             GameObject _item1 = items[count];
-            _item1.GetComponent<ItemShop>().SetUpHelmet(helmet.hats[locks1.number], helmetData[locks1.number]);
+            _item1.GetComponent<ItemShop>().SetUpHelmet(helmet.hats[equipped.number], helmetData[equipped.number]);
             _item1.SetActive(true);
             foreach (var item in unlocks)
             {

@@ -85,12 +85,12 @@ public class Weapon : ScriptableObject
    public float GetV0(Vector2 startPoint, Vector2 endPoint, float angle, float gravity)
     {
         Vector2 offset = endPoint - startPoint;
-        float radToDeg = angle * Mathf.Deg2Rad;
-        float osquare = Mathf.Cos(radToDeg) * Mathf.Cos(radToDeg);
-        float tan = Mathf.Tan(radToDeg);
+        float radian = angle * Mathf.Deg2Rad;
+        float cosSquare = Mathf.Cos(radian) * Mathf.Cos(radian);
+        float tan = Mathf.Tan(radian);
 
         float g = gravity * offset.x * offset.x;
-        float temp = 2 * osquare * (offset.y - offset.x * tan);
+        float temp = 2 * cosSquare * (offset.y - offset.x * tan);
 
         float v0 = Mathf.Sqrt(g / temp);
         return v0;

@@ -39,9 +39,9 @@ public class WeaponManager : MonoBehaviour
 
     }
 
-    public void SetCurSpearName(int name)
+    public void SetCurSpearName(int index)
     {
-        curSpearIndex = name;
+        curSpearIndex = index;
     }
 
     /// <summary>
