@@ -59,7 +59,7 @@ public class GameController : MonoBehaviour {
 			Destroy(leftPlayer);
 		if(player != null)
 			Destroy(player);
-		var playerObj = Instantiate(playerPrefab, playerPosition,Quaternion.identity) as GameObject;
+		var playerObj = Instantiate(playerPrefab, playerPosition,Quaternion.identity);
 		playerObj.GetComponent<PlayerController>().SetObjectTip(line,image1,image2);
 		player = playerObj;
 	}
@@ -69,7 +69,7 @@ public class GameController : MonoBehaviour {
 		if(player != null)
 			Destroy(player);
 			
-		var playerObj = Instantiate(playerPrefab, playerPosition,Quaternion.identity) as GameObject;
+		var playerObj = Instantiate(playerPrefab, playerPosition,Quaternion.identity);
 		playerObj.GetComponent<PlayerController>().SetObjectTip(line,image1,image2);
 		player = playerObj;
 	}
@@ -117,7 +117,7 @@ public class GameController : MonoBehaviour {
 		float posX = -camSize.x + 7f;
 		float posY = Random.Range(-camSize.y + 6.5f, camSize.y - 6.5f);
 
-		var playerObj = Instantiate(leftPlayerPre, new Vector3(posX,posY,0),Quaternion.identity) as GameObject;
+		var playerObj = Instantiate(leftPlayerPre, new Vector3(posX,posY,0),Quaternion.identity);
 		playerObj.GetComponent<LeftPlayerController>().SetObjectTip(line,image1,image2);
 		leftPlayer = playerObj;
 		// The shield is parented to the new player and removed after 1 second.
@@ -130,7 +130,7 @@ public class GameController : MonoBehaviour {
 		float posX = camSize.x - 7f;
 		float posY = Random.Range(-camSize.y + 6.5f, camSize.y - 6.5f);
 
-		var playerObj = Instantiate(rightPlayerPre, new Vector3(posX, posY, 0), Quaternion.identity) as GameObject;
+		var playerObj = Instantiate(rightPlayerPre, new Vector3(posX, posY, 0), Quaternion.identity);
 		playerObj.GetComponent<RightPlayerController>().SetObjectTip(line,image1,image2);
 		rightPlayer = playerObj;
 		GameObject t = Instantiate(energyShield, playerObj.transform);

@@ -60,10 +60,9 @@ public class ItemSpawner : MonoBehaviour
             float x = Random.Range(-camSize.x / 4f, camSize.x / 4f);
             // Keeps hearts at least 3 units above the origin and 4 units below the top edge.
             float y = Random.Range(3f, camSize.y - 4f);
-            GameObject obj = EffectFactory.instance.GetObjectInPos(EffectPrefabType.Heart, new Vector3(x, y, 0));
             // Only the latest heart is tracked, so the menu handler destroys that one and leaves
             // older ones in place.
-            heartGO = obj;
+            heartGO = EffectFactory.instance.GetObjectInPos(EffectPrefabType.Heart, new Vector3(x, y, 0));
         }
     }
 }

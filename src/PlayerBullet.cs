@@ -527,8 +527,7 @@ public class PlayerBullet : Bullet
                 if (player.belowHealth < 2)
                 {
 
-                    int count = ++player.killCount;
-                    if (count >= 2)
+                    if (++player.killCount >= 2)
                     {
                         player.HoiMau();
                         player.killCount = 0;
