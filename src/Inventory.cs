@@ -45,9 +45,9 @@ public class Inventory : MonoBehaviour
         ChangeBooster();
 
         //bind
-        A_ChangeSpear = new System.Action<object>(param => {ChangeSpear(); } );
-        A_ChangeHelmet = new System.Action<object>(_ => {ChangeHelmet(); });
-        A_OnChangeBooster = new System.Action<object>(_ => {ChangeBooster();});
+        A_ChangeSpear = param => ChangeSpear();
+        A_ChangeHelmet = _ => ChangeHelmet();
+        A_OnChangeBooster = _ => ChangeBooster();
 
         // Named delegates are kept so OnDestroy can remove the same instances.
         this.RegisterListener(EventID.OnSpearChange, A_ChangeSpear);
@@ -90,11 +90,7 @@ public class Inventory : MonoBehaviour
     {
         if (number == 0)
         {
-            if (number == 0)
-            {
-                helmetSprite.sprite = null;
-
-            }
+            helmetSprite.sprite = null;
             helmetSprite.gameObject.GetComponent<Collider2D>().enabled = false;
         }
         else if(number == 1)

@@ -34,7 +34,7 @@ public class Inventory_2 : MonoBehaviour
         ChangeSpear();
 
         //bind
-        A_ChangeSpear = new System.Action<object>(param => {ChangeSpear(); } );
+        A_ChangeSpear = param => ChangeSpear();
 
         this.RegisterListener(EventID.OnSpearChange, A_ChangeSpear);
     }
